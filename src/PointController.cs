@@ -16,7 +16,8 @@ public class PointController : MonoBehaviour
         normal,
         car,
         helicopter,
-        catapult
+        catapult,
+        ALL
     };
 
     public enum materialType

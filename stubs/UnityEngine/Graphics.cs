@@ -1,0 +1,24 @@
+// Stand-in for the game engine's Graphics and rendering settings (UnityEngine 4.x API): values are kept, nothing is drawn.
+namespace UnityEngine {
+	public static class Graphics {
+		/// How many blits were asked for.
+		public static int blitCount;
+
+		public static void Blit (Texture source, RenderTexture dest, Material mat) { blitCount++; }
+	}
+
+	public static class RenderSettings {
+		public static bool fog;
+		public static Color fogColor = new Color(0.5f, 0.5f, 0.5f);
+		public static float fogDensity = 0.01f, fogStartDistance = 0, fogEndDistance = 300;
+	}
+
+	public static class QualitySettings {
+		static int level;
+
+		public static int GetQualityLevel () { return level; }
+		public static void SetQualityLevel (int index, bool applyExpensiveChanges = true) { level = index; }
+	}
+
+	public class Projector : Behaviour { }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// The tests' host: a fresh world and save, the example's scene builders, and what the game said.
+public static class Play {
+	public static readonly List<string> Said = new List<string>();
+
+	static Play () {
+		EngineHost.Said += (kind, text) => Said.Add(kind + ": " + text);
+		Scenes.RegisterAll();
+	}
+
+	/// A fresh world with an empty save (plus the given values) at the named scene, one frame run.
+	public static void Start (string scene, params (string key, object value)[] saved) {
+		EngineHost.Reset();
+		EngineHost.SaveFile = null;
+		PlayerPrefs.DeleteAll();
+		NGUITools.soundVolume = 1;
+		foreach (var (key, value) in saved) {
+			if (value is int) PlayerPrefs.SetInt(key, (int)value);
+			else if (value is float) PlayerPrefs.SetFloat(key, (float)value);
+			else PlayerPrefs.SetString(key, (string)value);
+		}
+		Said.Clear();
+		EngineHost.LoadScene(scene);
+		EngineHost.Step();
+	}
+
+	public static bool Heard (string line) { return Said.Contains(line); }
+
+	/// No script threw: the engine logs a script's exception as an error.
+	public static void Clean () { Assert.DoesNotContain(Said, s => s.StartsWith("error: ")); }
+}
