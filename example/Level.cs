@@ -143,6 +143,7 @@ public static class Level {
 
 		a.followPosition = Add<correctPosition>("FollowPoint", null).transform;
 		GameObject cam = Obj("GoatCamera", a.followPosition, 0, 0.6f, -2.25f);
+		cam.transform.localRotation = Quaternion.Euler(15, 0, 0);
 		cam.tag = "MainCamera";
 		Camera = a._camera = cam.AddComponent<Camera>();
 		a.cameraTransform = cam.transform;
@@ -161,12 +162,12 @@ public static class Level {
 		GameObject gunObject = Obj("GravityGun", t, 0, 0.5f, 0.4f);
 		GravityGun gun = a.gravityGun = gunObject.AddComponent<GravityGun>();
 		Sound(gunObject, "gravity gun", false).loop = true;
-		gun.thisTransform = gunObject.transform;
-		gun.targetPositionTransform = Obj("GunTarget", gun.thisTransform, 0, 0.2f, 1.2f).transform;
-		gun.bigTargetPositionTransform = Obj("GunBigTarget", gun.thisTransform, 0, 0.5f, 2f).transform;
-		gun.hugeTargetPositionTransform = Obj("GunHugeTarget", gun.thisTransform, 0, 1f, 3f).transform;
-		gun.shotOrigin = Obj("GunShotOrigin", gun.thisTransform, 0, 0, 0.3f).transform;
-		gun.Trail = Add<TrailRenderer>("GunTrail", gun.thisTransform);
+		Transform g = gunObject.transform;
+		gun.targetPositionTransform = Obj("GunTarget", g, 0, 0.2f, 1.2f).transform;
+		gun.bigTargetPositionTransform = Obj("GunBigTarget", g, 0, 0.5f, 2f).transform;
+		gun.hugeTargetPositionTransform = Obj("GunHugeTarget", g, 0, 1f, 3f).transform;
+		gun.shotOrigin = Obj("GunShotOrigin", g, 0, 0, 0.3f).transform;
+		gun.Trail = Add<TrailRenderer>("GunTrail", g);
 		gun.Trail.material = new Material("gravity gun trail");
 		gun.TrailTransform = gun.Trail.transform;
 		gun.mask = ~(1 << 8);
@@ -271,6 +272,7 @@ public static class Level {
 		};
 		mc.pointMissions[0].missionObjects[0].QuotaToPass = 1000;
 		mc.pointMissions[1].missionObjects[0].QuotaToPass = 200;
+		mc.pointMissions[0].pointsType = PointController.pointsCollect.ALL;
 		mc.pointMissions[1].pointsType = PointController.pointsCollect.car;
 		mc.ButtonCloseMission = Button("CloseMissions", panel, mc, "openMissions");
 		mc.ButtonRestart = Button("MissionRestart", panel, pc, "reset");

@@ -6,7 +6,7 @@ using UnityEngine;
 
 // The engine's part: starts at the splash screen, runs the frames and turns a player's commands (stdin) into the game's input.
 public static class Program {
-	const string Help = @"commands (each then runs one frame):
+	const string Help = @"commands (the actions then run one frame):
   tap <object>               tap a UI button
   press <object>             press an on-screen EasyButton
   stick <object> <x> <y>     move a stick (x, y in -1..1); release <object> lets it go
@@ -60,9 +60,9 @@ public static class Program {
 	static bool Do (string[] w) {
 		switch (w[0] + "/" + (w.Length - 1)) {
 		case "tap/1": return Tap(w[1]);
-		case "press/1": return Found(Find<EasyButton>(w[1]), b => b.Press());
-		case "stick/3": return Found(Find<EasyJoystick>(w[1]), j => j.Move(new Vector2(F(w[2]), F(w[3]))));
-		case "release/1": return Found(Find<EasyJoystick>(w[1]), j => j.Release());
+		case "press/1": return Found(Find<EasyButton>(w[1]), b => b.Press(), Pressable);
+		case "stick/3": return Found(Find<EasyJoystick>(w[1]), j => j.Move(new Vector2(F(w[2]), F(w[3]))), j => j.enabled);
+		case "release/1": return Found(Find<EasyJoystick>(w[1]), j => j.Release(), j => true);
 		case "touch/2": EasyTouch.TouchStart(new Vector2(F(w[1]), F(w[2]))); return true;
 		case "drag/2": EasyTouch.TouchMove(new Vector2(F(w[1]), F(w[2]))); return true;
 		case "lift/0": EasyTouch.TouchEnd(); return true;
@@ -99,10 +99,16 @@ public static class Program {
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
-	static bool Found<T> (T c, Action<T> act) where T : Component {
-		if (c != null)
+	static bool Found<T> (T c, Action<T> act, Func<T, bool> on) where T : Component {
+		if (c != null && !on(c))
+			Console.WriteLine("error: " + c.name + " is switched off now");
+		else if (c != null)
 			act(c);
 		return c != null;
+	}
+
+	static bool Pressable (EasyButton b) {
+		return b.enabled && b.enable && b.isActivated;
 	}
 
 	/// <summary>The component T on an active scene object of that name; an error line when none.</summary>
@@ -178,7 +184,7 @@ public static class Program {
 			if (go.GetComponent<TapTarget>() != null && Tappable(go) && !buttons.Contains(go.name))
 				buttons.Add(go.name);
 			EasyButton e = go.GetComponent<EasyButton>();
-			if (e != null && e.enabled && e.enable && e.isActivated && go.activeInHierarchy)
+			if (e != null && Pressable(e) && go.activeInHierarchy)
 				buttons.Add("press " + go.name);
 			EasyJoystick j = go.GetComponent<EasyJoystick>();
 			if (j != null && j.enabled && go.activeInHierarchy)
@@ -187,8 +193,10 @@ public static class Program {
 		foreach (string g in EngineHost.GuiLabels)
 			Console.WriteLine("  gui: " + g);
 		GameObject goat = GameObject.Find("GOAT");
-		if (goat != null)
-			Console.WriteLine("  GOAT at " + goat.transform.position);
+		if (goat != null) {
+			Color c = goat.renderer != null ? goat.renderer.material.color : Color.white;
+			Console.WriteLine("  GOAT at " + goat.transform.position + string.Format(CultureInfo.InvariantCulture, ", colour ({0:F2}, {1:F2}, {2:F2})", c.r, c.g, c.b));
+		}
 		Camera cam = null;
 		foreach (GameObject go in EngineHost.SceneObjects) {
 			Camera c = go.GetComponent<Camera>();

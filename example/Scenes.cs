@@ -21,9 +21,9 @@ public static class Scenes {
 		Hats();
 	}
 
-	/// <summary>The hat prefabs, registered for Resources.Load under "Hats/name" (made again after a Reset destroyed them).</summary>
+	/// <summary>The hat prefabs, registered for Resources.Load under "Hats/name" (made once: assets outlive EngineHost.Reset).</summary>
 	public static HatInfo[] Hats () {
-		if (hats != null && hats[0] != null)
+		if (hats != null)
 			return hats;
 		hats = new HatInfo[HatNames.Length];
 		for (int i = 0; i < hats.Length; i++) {

@@ -9,22 +9,26 @@ public static class World {
 	static VehicleController vc;
 
 	public static void Build (string name) {
-		goat = GameObject.Find("GOAT");
-		cam = goat.GetComponent<Attack>()._camera;
-		pc = (PointController)Object.FindObjectOfType(typeof(PointController));
+		goat = Level.Goat;
+		cam = Level.Camera;
+		pc = Level.Points;
 		Vehicles();
 		People();
 		Pickups();
 		Props();
 		Traffic();
-		if (name == "level4") Stalker();
-		if (name == "GoatMapFree") Fence();
+		if (name == "level4")
+			Stalker();
+		if (name == "GoatMapFree")
+			Fence();
 	}
 
-	// Small helpers: an object, a body, a box, a clip, named animation clips, a child point.
+	// --- helpers: an object at a world position, a child point, a body, a box, sounds, clips, a drawn part, a pickup ---
+
 	static GameObject Obj (string name, Vector3 pos, GameObject parent = null) {
 		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
+		if (parent != null)
+			go.transform.parent = parent.transform;
 		go.transform.position = pos;
 		return go;
 	}
@@ -48,23 +52,29 @@ public static class World {
 
 	static AudioClip Clip (string name) { return new AudioClip(name); }
 
-	static AudioSource Sound (GameObject go, string clip) {
+	// A looping source; quiet: muted (the scripts unmute it) or, with play false, waiting for the script's Play.
+	static AudioSource Sound (GameObject go, string clip, bool quiet = false, bool play = true) {
 		AudioSource a = go.AddComponent<AudioSource>();
 		a.clip = Clip(clip);
+		a.loop = true;
+		a.mute = quiet;
+		a.playOnAwake = play;
 		return a;
 	}
 
 	static Animation Anim (GameObject go, params string[] clips) {
 		Animation a = go.AddComponent<Animation>();
-		foreach (string c in clips) a.AddClip(new AnimationClip(c), c);
+		foreach (string c in clips)
+			a.AddClip(new AnimationClip(c), c);
 		a.clip = a.GetClip(clips[0]);
 		return a;
 	}
 
-	static T Skin<T> (GameObject parent, string name) where T : Renderer {
+	static T Shape<T> (GameObject parent, string name) where T : Renderer {
 		return Obj(name, parent.transform.position, parent).AddComponent<T>();
 	}
 
+	// A trigger pickup that sends function to target (itself when null) on touch.
 	static Collectibles Pickup (GameObject go, GameObject target, string function, bool noSound) {
 		Box(go, true);
 		Collectibles c = go.AddComponent<Collectibles>();
@@ -91,28 +101,30 @@ public static class World {
 
 		GameObject car = Obj("Car", new Vector3(10, 0, 10));
 		car.tag = "car";
-		Body(car, false); Box(car, false, 2); Sound(car, "engine").loop = true;
+		Body(car, false); Box(car, false, 2); Sound(car, "engine", true);
 		car.AddComponent<PlaySoundsOnCollision>();
 		CarScript cs = car.AddComponent<CarScript>();
 		cs.VC = vc;
-		cs.GoatDriver = Skin<SkinnedMeshRenderer>(car, "CarDriver");
+		cs.GoatDriver = Shape<SkinnedMeshRenderer>(car, "CarDriver");
 		cs.startEngine = Clip("car_start"); cs.engineSound = Clip("engine"); cs.carExplosion = Clip("car_explosion");
 		cs.GearRatio = new float[] { 150, 100, 70, 50 };
 		Seats(car, out cs.CameraPosition, out cs.LookPosition, out cs.ShortPosition);
 
 		GameObject cool = Obj("CoolCar", new Vector3(-10, 0, 10));
-		Body(cool, false); Box(cool, false, 2); Sound(cool, "engine").loop = true;
+		Body(cool, false); Box(cool, false, 2); Sound(cool, "engine", false, false);
 		CoolCarScript cc = cool.AddComponent<CoolCarScript>();
 		cc.VC = vc;
-		cc.GoatDriver = Skin<SkinnedMeshRenderer>(cool, "CoolCarDriver");
+		cc.GoatDriver = Shape<SkinnedMeshRenderer>(cool, "CoolCarDriver");
 		cc.startEngine = Clip("car_start"); cc.carExplosion = Clip("car_explosion");
 		cc.GearRatio = new float[] { 150, 100, 70, 50 };
 		cc.CarBodyType = ChooseCarBody.CarBodyType.Jeep;
 		Seats(cool, out cc.CameraPosition, out cc.LookPosition, out cc.ShortPosition);
+		// The drivable body waits parked below the map; CoolCarScript swaps it in for the ride.
 		GameObject drive = Obj("CoolCarBody", new Vector3(0, -500, 0));
 		drive.layer = 12;
 		drive.tag = "car";
 		Body(drive, true);
+		Box(drive, false, 2);
 		drive.AddComponent<vehicleType>().type = vehicleType.VehicleKind.Car;
 		drive.AddComponent<PlaySoundsOnCollision>();
 		ChooseCarBody body = drive.AddComponent<ChooseCarBody>();
@@ -120,8 +132,9 @@ public static class World {
 		body.JeepBody = new Renderer[3];
 		body.JeepWheels = new Renderer[4];
 		for (int i = 0; i < 4; i++) {
-			if (i < 3) body.JeepBody[i] = Skin<MeshRenderer>(drive, "JeepBody" + (i + 1));
-			body.JeepWheels[i] = Skin<MeshRenderer>(drive, "JeepWheel" + (i + 1));
+			if (i < 3)
+				body.JeepBody[i] = Shape<MeshRenderer>(drive, "JeepBody" + (i + 1));
+			body.JeepWheels[i] = Shape<MeshRenderer>(drive, "JeepWheel" + (i + 1));
 		}
 		cc.CoolCar = drive.transform;
 		cc.COM = Point(drive, "CoolCarCOM", Vector3.up * 0.5f);
@@ -132,12 +145,13 @@ public static class World {
 
 		GameObject heli = Obj("Helicopter", new Vector3(0, 0, 30));
 		heli.layer = 12;
-		Sound(heli, "rotor").loop = true;
+		Sound(heli, "rotor", true);
 		heli.AddComponent<vehicleType>().type = vehicleType.VehicleKind.Helicopter;
 		heli.AddComponent<PlaySoundsOnCollision>();
 		Box(heli, false, 3);
 		HelicopterScript hs = heli.AddComponent<HelicopterScript>();
 		hs.Helicopter = Body(heli, false);
+		hs.Helicopter.mass = 100;
 		hs.startEngine = Clip("helicopter_start"); hs.helicopterExplosion = Clip("helicopter_explosion");
 		hs.BigRotor = Point(heli, "BigRotor", Vector3.up * 1.5f);
 		hs.BackRotot = Point(heli, "BackRotor", Vector3.back * 3);
@@ -150,15 +164,15 @@ public static class World {
 		Box(cat, false, 2);
 		Anim(cat, "Load", "Fire");
 		Catapult cp = cat.AddComponent<Catapult>();
-		cp.GoatCatapulter = Skin<SkinnedMeshRenderer>(cat, "CatapultGoat");
+		cp.GoatCatapulter = Shape<SkinnedMeshRenderer>(cat, "CatapultGoat");
 		cp.MainGoat = goat.transform;
 		cp.firePoint = Point(cat, "FirePoint", new Vector3(0, 3, 1));
 		cp.shotSound = Clip("catapult_shot");
 		Seats(cat, out cp.CameraPosition, out cp.LookPosition, out cp.ShortPosition);
 
-		// The garage switches the camera to its short point inside (CameraTrigger).
 		vc.vehicles = new MonoBehaviour[] { cs, cc, hs, cp };
 
+		// The garage switches the camera to the vehicle's short point inside (CameraTrigger).
 		Box(Obj("Garage", new Vector3(-10, 0, 20)), true, 6).gameObject.AddComponent<CameraTrigger>().car = cc;
 	}
 
@@ -240,7 +254,7 @@ public static class World {
 		follower.randomFollow = true;
 
 		HumanScript axe = Human("Lumberjack", new Vector3(15, 0, 0), "attack_axe");
-		Sound(axe.gameObject, "axe").loop = true;
+		Sound(axe.gameObject, "axe", false, false);
 		axe.No_NPC_Cargo = Box(Obj("Axe", new Vector3(15, 1, 0), axe.gameObject), false);
 		axe.No_NPC_Cargo.enabled = false;
 
@@ -251,10 +265,10 @@ public static class World {
 		HumanScript dj = Human("DJ", new Vector3(-30, 0, -30), "dance");
 		GameObject party = Obj("Party", new Vector3(-30, 0, -30));
 		Box(party, true, 12);
-		Sound(party, "party_music").loop = true;
+		Sound(party, "party_music");
 		PartySoundController ps = party.AddComponent<PartySoundController>();
 		ps.party_talk = Obj("PartyTalk", party.transform.position, party);
-		Sound(ps.party_talk, "party_talk").loop = true;
+		Sound(ps.party_talk, "party_talk");
 		ps.arrow_object = Obj("PartyArrow", new Vector3(-30, 5, -30));
 		ps.DJ = dj.GetComponent<BoxCollider>();
 
@@ -283,11 +297,11 @@ public static class World {
 	}
 
 	static void Pickups () {
-		int x = 0;
-		foreach (GoldScript.GoldValue value in new GoldScript.GoldValue[] { GoldScript.GoldValue.value10, GoldScript.GoldValue.value20, GoldScript.GoldValue.value50, GoldScript.GoldValue.value100 }) {
-			GameObject g = Obj("Gold" + value.ToString().Substring(5), new Vector3(x += 3, 0, 5));
-			Skin<MeshRenderer>(g, "Coin");
-			g.AddComponent<GoldScript>().value = value;
+		int[] worth = { 10, 20, 50, 100 };
+		for (int i = 0; i < worth.Length; i++) {
+			GameObject g = Obj("Gold" + worth[i], new Vector3(3 + 3 * i, 0, 5));
+			Shape<MeshRenderer>(g, "Coin");
+			g.AddComponent<GoldScript>().value = (GoldScript.GoldValue)i;
 			Pickup(g, null, "addGold", false);
 		}
 		Gem("Gem", new Vector3(0, 0, 8));
@@ -367,6 +381,7 @@ public static class World {
 		go.AddComponent<CartweenCollision>();
 	}
 
+	// level4: the ground, the eight pages, the stalker with its noise overlay and death camera, the creature.
 	static void Stalker () {
 		// The ground the creature's downward ray looks for by name; tagged as ground for the goat.
 		BoxCollider terrain = Box(Obj("Terrain", new Vector3(0, -0.5f, 0)), false);
@@ -381,19 +396,19 @@ public static class World {
 		GameObject death = Obj("DeathCamera", new Vector3(0, 2, 0));
 		s.deathCamera = death.AddComponent<Camera>();
 		death.SetActive(false);
-		s.controls = pc.Jump.gameObject;
-		s.joystick = pc.JoyStick.gameObject;
+		s.controls = Level.Controls;
+		s.joystick = GameObject.Find("joystick");
 		s.revive = pc.revive.gameObject;
-		s.panel = pc.PausePanel.gameObject;
-		s.panel2 = pc.CurrentGold.gameObject;
-		s.missionController = pc.MC.gameObject;
-		s.pagesLabel = Obj("PagesLabel", Vector3.zero).AddComponent<UILabel>();
+		s.panel = pc.mainText.transform.parent.gameObject;
+		s.panel2 = pc.CurrentGold.transform.parent.gameObject;
+		s.missionController = Level.Missions.gameObject;
+		s.pagesLabel = Obj("PagesLabel", Vector3.zero, Level.Hud).AddComponent<UILabel>();
 
 		GameObject slender = Obj("Slender", new Vector3(0, 0, 50));
 		RandomMove rm = slender.AddComponent<RandomMove>();
 		rm.player = cam.gameObject;
 		rm.slenderController = s;
-		rm.noiseTexture = Obj("Noise", Vector3.zero).AddComponent<UITexture>();
+		rm.noiseTexture = Obj("Noise", Vector3.zero, Level.Hud).AddComponent<UITexture>();
 		rm.noiseTexture.mainTexture = new Texture2D("noise");
 
 		for (int i = 1; i <= 8; i++) {
@@ -416,6 +431,7 @@ public static class World {
 		n.enemySightedSound = Clip("enemy_sighted");
 	}
 
+	// GoatMapFree: the fence that shows the full-version text and button for 3 s.
 	static void Fence () {
 		GameObject buy = Obj("FullVersionBuy", Vector3.zero);
 		FullVersionBuy f = buy.AddComponent<FullVersionBuy>();
@@ -429,6 +445,7 @@ public static class World {
 		fence.tag = "freeCollider";
 		Box(fence, false, 10);
 		fence.AddComponent<FreeCollider>().fullVersionBuy = buy;
+		// PointController removes the fence when the saved version is the full one.
 		pc.FreeFenceNColliders = fence;
 	}
 }
