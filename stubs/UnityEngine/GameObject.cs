@@ -99,6 +99,7 @@ namespace UnityEngine {
 
 		/// Calls the method (any access, no parameter or one) on every script; an IEnumerator result starts as a coroutine.
 		public void SendMessage (string methodName, object value, SendMessageOptions options) {
+			if (destroyed) { Debug.LogError("MissingReferenceException: " + name + " has been destroyed"); return; }
 			bool heard = false;
 			foreach (Component c in comps.ToArray()) {
 				MethodInfo m = c is MonoBehaviour ? EngineHost.Pick(c.GetType(), methodName, value, 1) : null;
