@@ -274,7 +274,7 @@ public static class World {
 
 		HumanScript dead = Human("DeadBody", new Vector3(-15, 0, 25), "idle1");
 		dead.PointsForMess = 0;
-		dead.gameObject.AddComponent<MakeRagdoll>().temp = dead.rigidbody;
+		dead.gameObject.AddComponent<MakeRagdoll>().temp = Body(dead.Spine, false);
 	}
 
 	// A FakeTweenPath through the corners of a square of side 10 from start, points named <name>1..4.
