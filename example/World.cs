@@ -216,6 +216,7 @@ public static class World {
 
 	static GameObject Bone (GameObject human, string name) {
 		GameObject b = Obj(name, human.transform.position, human);
+		b.layer = human.layer;
 		Box(b, false, 0.3f);
 		return b;
 	}
