@@ -136,7 +136,7 @@ public static class Program {
 	}
 
 	/// <summary>A UI tap: the button's message, when its object is active and on screen and its collider takes touches.</summary>
-	static bool Tap (string name) {
+	public static bool Tap (string name) {
 		bool seen = false;
 		foreach (GameObject go in EngineHost.SceneObjects) {
 			TapTarget t = go.GetComponent<TapTarget>();

@@ -1,23 +1,11 @@
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class CustomizationTests {
 	static readonly Color Orange = new Color(1, 0.713f, 0.2f);
 
 	// A UI tap as the example does it: an active, on-screen button with its collider on, then one frame.
-	static void Tap (string name) {
-		foreach (GameObject go in EngineHost.SceneObjects) {
-			TapTarget t = go.GetComponent<TapTarget>();
-			if (go.name == name && t != null && go.activeInHierarchy && (go.collider == null || go.collider.enabled)
-				&& Mathf.Abs(go.transform.position.y) < 1000) {
-				t.target.SendMessage(t.method, SendMessageOptions.DontRequireReceiver);
-				EngineHost.Step();
-				return;
-			}
-		}
-		Assert.Fail("no tappable " + name);
-	}
-
 	static void Touch (float x, float y) {
 		EasyTouch.TouchStart(new Vector2(x, y));
 		EngineHost.Step();

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class GoatTests {
 	static GameObject goat;
@@ -24,13 +25,6 @@ public class GoatTests {
 
 	static void Press (string name) {
 		O(name).GetComponent<EasyButton>().Press();
-		EngineHost.Step();
-	}
-
-	static void Tap (string name) {
-		TapTarget t = O(name).GetComponent<TapTarget>();
-		Assert.True(t.collider == null || t.collider.enabled, name + " is switched off");
-		t.target.SendMessage(t.method);
 		EngineHost.Step();
 	}
 

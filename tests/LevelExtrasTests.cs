@@ -1,19 +1,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class LevelExtrasTests {
 	static readonly (string, object) Full = ("FREE_VERSION", "FALSE");
 
 	static GameObject Find (string name) { return GameObject.Find(name); }
-
-	static void Tap (string name) {
-		GameObject go = Find(name);
-		Assert.True(go.collider == null || go.collider.enabled, name + " is switched off");
-		TapTarget t = go.GetComponent<TapTarget>();
-		t.target.SendMessage(t.method, SendMessageOptions.DontRequireReceiver);
-		EngineHost.Step();
-	}
 
 	static void Press (string name) { Find(name).GetComponent<EasyButton>().Press(); EngineHost.Step(); }
 

@@ -18,9 +18,7 @@ public class MenuTests {
 	}
 
 	static void Tap (string name) {
-		TapTarget t = GameObject.Find(name).GetComponent<TapTarget>();
-		t.target.SendMessage(t.method, SendMessageOptions.DontRequireReceiver);
-		EngineHost.Step();
+		Play.Tap(name);
 		EngineHost.Step();
 	}
 

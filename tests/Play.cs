@@ -29,6 +29,12 @@ public static class Play {
 		EngineHost.Step();
 	}
 
+	/// A UI tap as the program makes it (only on a shown, switched-on button), then a frame.
+	public static void Tap (string name) {
+		Assert.True(Program.Tap(name), name + " can't be tapped");
+		EngineHost.Step();
+	}
+
 	public static bool Heard (string line) { return Said.Contains(line); }
 
 	/// No script threw: the engine logs a script's exception as an error.

@@ -2,23 +2,12 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class PlayTests {
 	static readonly (string, object) Full = ("FREE_VERSION", "FALSE");
 
 	// A UI tap as the example does it: only on an active, switched-on, shown button; then one frame.
-	static void Tap (string name) {
-		foreach (GameObject go in EngineHost.SceneObjects) {
-			TapTarget t = go.GetComponent<TapTarget>();
-			if (go.name == name && t != null && go.activeInHierarchy && (go.collider == null || go.collider.enabled) && Shown(go.transform)) {
-				t.target.SendMessage(t.method, SendMessageOptions.DontRequireReceiver);
-				EngineHost.Step();
-				return;
-			}
-		}
-		Assert.Fail(name + " can't be tapped");
-	}
-
 	static bool Shown (Transform t) {
 		for (; t != null; t = t.parent) {
 			UIPanel p = t.GetComponent<UIPanel>();

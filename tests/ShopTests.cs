@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class ShopTests {
 	// GooglePurchases keeps _isInited across EngineHost.Reset while the store stand-in is made anew: each test inits afresh.
@@ -17,12 +18,6 @@ public class ShopTests {
 	}
 
 	// Taps the shown button of that name, as the example's tap does, then runs a frame.
-	static void Tap (string name) {
-		TapTarget t = EngineHost.SceneObjects.First(o => o.name == name && Shown(o) && o.GetComponent<TapTarget>() != null).GetComponent<TapTarget>();
-		t.target.SendMessage(t.method, SendMessageOptions.DontRequireReceiver);
-		EngineHost.Step();
-	}
-
 	static bool Shown (GameObject go) { return go != null && go.activeInHierarchy && go.transform.position.y < 1000; }
 	static bool Shown (string name) { return Shown(GameObject.Find(name)); }
 	static string Text (string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
