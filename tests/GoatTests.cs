@@ -23,11 +23,6 @@ public class GoatTests {
 
 	static GameObject O (string name) { return GameObject.Find(name); }
 
-	static void Press (string name) {
-		O(name).GetComponent<EasyButton>().Press();
-		EngineHost.Step();
-	}
-
 	static void Stick (float x, float y, float seconds) {
 		pc.JoyStick.Move(new Vector2(x, y));
 		EngineHost.Run(seconds);

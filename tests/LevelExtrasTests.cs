@@ -8,7 +8,6 @@ public class LevelExtrasTests {
 
 	static GameObject Find (string name) { return GameObject.Find(name); }
 
-	static void Press (string name) { Find(name).GetComponent<EasyButton>().Press(); EngineHost.Step(); }
 
 	// A finger held on the screen, dragged left by the given pixels: the camera turns left.
 	static void TurnLeft (int pixels) {

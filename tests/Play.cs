@@ -35,6 +35,12 @@ public static class Play {
 		EngineHost.Step();
 	}
 
+	/// An on-screen button's press (it reaches its receiver only while the button is switched on), then a frame.
+	public static void Press (string name) {
+		GameObject.Find(name).GetComponent<EasyButton>().Press();
+		EngineHost.Step();
+	}
+
 	public static bool Heard (string line) { return Said.Contains(line); }
 
 	/// No script threw: the engine logs a script's exception as an error.

@@ -19,7 +19,6 @@ public class PlayTests {
 
 	static GameObject Find (string name) { return GameObject.Find(name); }
 	static string Text (string name) { return Find(name).GetComponent<UILabel>().text; }
-	static void Press (string name) { Find(name).GetComponent<EasyButton>().Press(); EngineHost.Step(); }
 
 	// Picks a level and mode, then lets the loading fade and the scene load run.
 	static void Choose (string level, string mode) {

@@ -1,12 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class WorldTests {
 	static GameObject O (string name) { return GameObject.Find(name); }
 	static T C<T> (string name) where T : Component { return O(name).GetComponent<T>(); }
 	static Vector3 P (string name) { return O(name).transform.position; }
 	static bool Near (Vector3 a, Vector3 b, float d) { return Vector3.Distance(a, b) < d; }
-	static void Press (string name) { C<EasyButton>(name).Press(); EngineHost.Step(); }
 	static void Stick (string name, float x, float y, float s) { C<EasyJoystick>(name).Move(new Vector2(x, y)); EngineHost.Run(s); C<EasyJoystick>(name).Release(); }
 	static void Goat (Vector3 at) { Level.Goat.transform.position = at; EngineHost.Step(); }
 	static void Go () { Play.Start("GoatMapFree", ("FREE_VERSION", "TRUE")); }
