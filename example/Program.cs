@@ -14,6 +14,7 @@ public static class Program {
   swipe <x1> <y1> <x2> <y2>  touch, move and lift
   key <KeyCode>              press a key, e.g. key Escape
   hit <a> <b> | trigger <a> <b>           two objects meet: a collision or a trigger
+  end hit|trigger <a> <b>    that contact ends
   wait <seconds>             let time run
   answer RATED|REMIND|DECLINED            answer the rate-us popup
   screen | prefs | help | quit";
@@ -77,8 +78,12 @@ public static class Program {
 			EasyTouch.TouchEnd();
 			return true;
 		case "key/1": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return true;
-		case "hit/2": return Meet(w, EngineHost.Collide);
-		case "trigger/2": return Meet(w, EngineHost.Trigger);
+		case "hit/2": return Meet(w[1], w[2], EngineHost.Collide);
+		case "trigger/2": return Meet(w[1], w[2], EngineHost.Trigger);
+		case "end/3":
+			if (w[1] == "hit" || w[1] == "trigger")
+				return Meet(w[2], w[3], w[1] == "hit" ? (Action<GameObject, GameObject>)EngineHost.CollideExit : EngineHost.TriggerExit);
+			break;
 		case "wait/1": EngineHost.Run(F(w[1])); return false;
 		case "answer/1":
 			if (AndroidRateUsPopUp.Current == null) {
@@ -128,8 +133,8 @@ public static class Program {
 		return null;
 	}
 
-	static bool Meet (string[] w, Action<GameObject, GameObject> meet) {
-		GameObject a = Named(w[1]), b = a != null ? Named(w[2]) : null;
+	static bool Meet (string first, string second, Action<GameObject, GameObject> meet) {
+		GameObject a = Named(first), b = a != null ? Named(second) : null;
 		if (b != null)
 			meet(a, b);
 		return b != null;
@@ -174,13 +179,32 @@ public static class Program {
 		return true;
 	}
 
-	static void ShowScreen () {
+	static string Colour (Color c) {
+		return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", c.r, c.g, c.b);
+	}
+
+	static string Number (float f) {
+		return f.ToString("0.##", CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>What a player sees: labels, textures, fills below full, hats, lit stat pips, the goat, the camera, popups and buttons.</summary>
+	public static void ShowScreen () {
 		Console.WriteLine("scene " + Application.loadedLevelName);
 		List<string> buttons = new List<string>();
 		foreach (GameObject go in EngineHost.SceneObjects) {
 			UILabel l = go.GetComponent<UILabel>();
 			if (l != null && l.text != "" && Visible(go))
 				Console.WriteLine("  label " + go.name + ": " + l.text);
+			UITexture tex = go.GetComponent<UITexture>();
+			if (tex != null && tex.mainTexture != null && Visible(go))
+				Console.WriteLine("  texture " + go.name + ": " + tex.mainTexture.name + (tex.alpha < 1 ? ", alpha " + Number(tex.alpha) : ""));
+			UISprite fill = go.GetComponent<UISprite>();
+			if (fill != null && fill.fillAmount < 1 && Visible(go))
+				Console.WriteLine("  fill " + go.name + ": " + Number(fill.fillAmount));
+			if (go.GetComponent<HatInfo>() != null && go.renderer.enabled && Visible(go))
+				Console.WriteLine("  hat " + go.name + " on " + go.transform.parent.name);
+			if (go.name.StartsWith("Stat") && Visible(go))
+				Console.WriteLine("  " + go.name + ": " + Lit(go.transform) + " of 7 lit");
 			if (go.GetComponent<TapTarget>() != null && Tappable(go) && !buttons.Contains(go.name))
 				buttons.Add(go.name);
 			EasyButton e = go.GetComponent<EasyButton>();
@@ -192,22 +216,43 @@ public static class Program {
 		}
 		foreach (string g in EngineHost.GuiLabels)
 			Console.WriteLine("  gui: " + g);
-		GameObject goat = GameObject.Find("GOAT");
-		if (goat != null) {
-			Color c = goat.renderer != null ? goat.renderer.material.color : Color.white;
-			Console.WriteLine("  GOAT at " + goat.transform.position + string.Format(CultureInfo.InvariantCulture, ", colour ({0:F2}, {1:F2}, {2:F2})", c.r, c.g, c.b));
-		}
+		GameObject goat = GameObject.Find("GOAT"), shown = GameObject.Find("Goat");
+		if (goat != null)
+			Console.WriteLine("  GOAT at " + goat.transform.position + ", colour " + Colour(goat.renderer != null ? goat.renderer.material.color : Color.white));
+		if (shown != null && shown.renderer.enabled)
+			Console.WriteLine("  Goat colour " + Colour(shown.renderer.material.color));
 		Camera cam = null;
 		foreach (GameObject go in EngineHost.SceneObjects) {
 			Camera c = go.GetComponent<Camera>();
 			if (c != null && c.enabled && go.activeInHierarchy && (cam == null || go.tag == "MainCamera" && cam.tag != "MainCamera"))
 				cam = c;
 		}
-		if (cam != null)
-			Console.WriteLine("  camera " + cam.name + " at " + cam.transform.position);
+		if (cam != null) {
+			List<string> cull = new List<string>(), effects = new List<string>();
+			float[] d = cam.layerCullDistances;
+			for (int i = 0; i < d.Length; i++)
+				if (d[i] > 0)
+					cull.Add(i + "=" + Number(d[i]));
+			foreach (ImageEffectBase e in cam.gameObject.GetComponents<ImageEffectBase>())
+				if (e.enabled)
+					effects.Add(e.GetType().Name);
+			Console.WriteLine("  camera " + cam.name + " at " + cam.transform.position + ", far " + Number(cam.farClipPlane)
+				+ (cull.Count > 0 ? ", layer cull " + string.Join(" ", cull) : "") + (effects.Count > 0 ? ", effects " + string.Join(" ", effects) : ""));
+		}
+		if (RenderSettings.fog)
+			Console.WriteLine("  fog " + Number(RenderSettings.fogStartDistance) + ".." + Number(RenderSettings.fogEndDistance) + ", colour " + Colour(RenderSettings.fogColor));
 		if (AndroidRateUsPopUp.Current != null)
 			Console.WriteLine("  popup: " + AndroidRateUsPopUp.Current.title + ": " + AndroidRateUsPopUp.Current.message);
 		Console.WriteLine("  buttons: " + string.Join(", ", buttons));
+	}
+
+	/// <summary>The stat row's pips that are lit (not white).</summary>
+	static int Lit (Transform row) {
+		int n = 0;
+		foreach (Transform pip in row)
+			if (pip.GetComponent<UISprite>() != null && !pip.GetComponent<UISprite>().color.Equals(Color.white))
+				n++;
+		return n;
 	}
 
 	static void Prefs () {

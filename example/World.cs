@@ -74,8 +74,9 @@ public static class World {
 		return Obj(name, parent.transform.position, parent).AddComponent<T>();
 	}
 
-	// A trigger pickup that sends function to target (itself when null) on touch.
+	// A trigger pickup that sends function to target (itself when null) on touch; on the Ignore Raycast layer, as the camera's wall ray passes it.
 	static Collectibles Pickup (GameObject go, GameObject target, string function, bool noSound) {
+		go.layer = 2;
 		Box(go, true);
 		Collectibles c = go.AddComponent<Collectibles>();
 		c.customMethod = true;

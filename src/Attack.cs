@@ -101,7 +101,7 @@ public class Attack : MonoBehaviour
 	private int temp_speed = 1;
 	private int temp_jump = 1;
 	private int temp_ram = 1;
-	private int temp_life = 100;
+	private int temp_life = 1;
 
 	/// <summary>
 	/// Ragdoll bone colliders start disabled so they do not collide with the animated body; die

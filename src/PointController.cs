@@ -330,10 +330,7 @@ public class PointController : MonoBehaviour
 
         // Global listener pause only when both are off, so music alone can still play with sound
         // disabled.
-        if (!MusicOn && !SoundOn)
-        {
-            AudioListener.pause = true;
-        }
+        AudioListener.pause = !MusicOn && !SoundOn;
 
         if (PlayerPrefs.HasKey("MODE"))
         {

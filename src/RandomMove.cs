@@ -86,6 +86,7 @@ public class RandomMove : MonoBehaviour
         teleportDistance--;
         teleportDistance--;
         gui_page_count = page_count;
+        slenderController.collectedPage(gui_page_count + "/8");
     }
 
     private void Start() {

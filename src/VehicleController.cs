@@ -39,8 +39,8 @@ public class VehicleController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Offers the EnterVehicle button while the goat (not a ragdoll) is within reach of a vehicle
-	/// that is not dead.
+	/// Offers the EnterVehicle button, with the level's vehicle notification, while the goat (not a
+	/// ragdoll) is within reach of a vehicle that is not dead.
 	/// </summary>
 	void Update () {
 		if (riding != null)
@@ -57,6 +57,8 @@ public class VehicleController : MonoBehaviour {
 		}
 		if (found != near) {
 			near = found;
+			if (near != null)
+				NGUITools.PlaySound(PointController.GetInstance().vehicleNotification);
 			showControls();
 		}
 	}

@@ -3,8 +3,6 @@ using Xunit;
 using static Play;
 
 public class CustomizationTests {
-	static readonly Color Orange = new Color(1, 0.713f, 0.2f);
-
 	// A UI tap as the example does it: an active, on-screen button with its collider on, then one frame.
 	static void Touch (float x, float y) {
 		EasyTouch.TouchStart(new Vector2(x, y));
@@ -19,7 +17,6 @@ public class CustomizationTests {
 
 	static SettingsController Settings () { return (SettingsController)Object.FindObjectOfType(typeof(SettingsController)); }
 	static GoatCustomization Goat () { return (GoatCustomization)Object.FindObjectOfType(typeof(GoatCustomization)); }
-	static Color Pip (Transform stat, int n) { return stat.GetChild(n - 1).GetComponent<UISprite>().color; }
 	static Color GoatColor () { return GameObject.Find("GOAT").renderer.material.color; }
 
 	[Fact]
@@ -93,6 +90,21 @@ public class CustomizationTests {
 	}
 
 	[Fact]
+	public void LevelsAreSilentWithSoundAndMusicOffAndHeardAgainOnceMusicIsBackOn () {
+		Play.Start("GoatMap", ("FREE_VERSION", "FALSE"), ("SOUND", "FALSE"), ("MUSIC", "FALSE"));
+		EngineHost.Collide(GameObject.Find("GOAT"), GameObject.Find("Crate"));
+		Assert.DoesNotContain(Play.Said, s => s.StartsWith("sound: "));
+		EngineHost.LoadScene("Settings");
+		EngineHost.Step();
+		Tap("Music");
+		Tap("Back");
+		EngineHost.LoadScene("GoatMap");
+		EngineHost.Step();
+		Assert.Contains("sound: music", Play.Said);
+		Play.Clean();
+	}
+
+	[Fact]
 	public void GoldBuysUpgradesWithPipsAndPricesTooLittleOpensNoCoinsFullShowsFull () {
 		Play.Start("GoatCustomizationStats", ("FREE_VERSION", "FALSE"), ("MONEY", 300), ("GOAT_JUMP", 7));
 		GoatCustomization c = Goat();
@@ -103,8 +115,7 @@ public class CustomizationTests {
 		Assert.Equal(2, PlayerPrefs.GetInt("GOAT_LIFE"));
 		Assert.Equal("200", c.GoldForLife.text);
 		Assert.Equal("200", c.CurrentGold.text);
-		Assert.Equal(Orange, Pip(c.StatLife, 2));
-		Assert.Equal(Color.white, Pip(c.StatLife, 3));
+		Assert.Contains("StatLife: 2 of 7 lit", ScreenText());
 		Tap("BuyLife");
 		Assert.Equal(0, PlayerPrefs.GetInt("MONEY"));
 		Assert.Equal(3, PlayerPrefs.GetInt("GOAT_LIFE"));
@@ -112,7 +123,7 @@ public class CustomizationTests {
 		Assert.Contains("sound: not enough gold", Play.Said);
 		Assert.Equal(3, PlayerPrefs.GetInt("GOAT_LIFE"));
 		Assert.Equal(Vector3.zero, c.NoCoinsPanel.localPosition);
-		Assert.False(c.MainPanel.activeSelf);
+		Assert.Null(GameObject.Find("MainPanel"));
 		Assert.False(c.material.enabled);
 		Play.Clean();
 	}
@@ -137,8 +148,7 @@ public class CustomizationTests {
 		Assert.Equal("200", c.GoldForRam.text);
 		Assert.Equal("500", c.GoldForJump.text);
 		Assert.Equal("500", c.GoldForGun.text);
-		Assert.Equal(Orange, Pip(c.StatGravityGun, 1));
-		Assert.Equal(Color.white, Pip(c.StatGravityGun, 2));
+		Assert.Contains("StatGravityGun: 1 of 7 lit", ScreenText());
 		Play.Clean();
 	}
 
@@ -151,11 +161,11 @@ public class CustomizationTests {
 		Assert.Equal(0, PlayerPrefs.GetInt("MONEY"));
 		Assert.Equal(7, PlayerPrefs.GetInt("GOAT_GUN"));
 		Assert.Equal("full ", c.GoldForGun.text);
-		Assert.Equal(Orange, Pip(c.StatGravityGun, 7));
+		Assert.Contains("StatGravityGun: 7 of 7 lit", ScreenText());
 		Tap("BuyGravityGun");
 		Assert.Contains("sound: not enough gold", Play.Said);
 		Assert.Equal(3000, c.NoCoinsPanel.localPosition.y);
-		Assert.True(c.MainPanel.activeSelf);
+		Assert.NotNull(GameObject.Find("MainPanel"));
 		Play.Clean();
 	}
 
@@ -168,7 +178,7 @@ public class CustomizationTests {
 		Tap("BuyLife");
 		Assert.Contains("sound: not enough gold", Play.Said);
 		Assert.Equal(3000, c.NoCoinsPanel.localPosition.y);
-		Assert.True(c.MainPanel.activeSelf);
+		Assert.NotNull(GameObject.Find("MainPanel"));
 		Play.Start("GoatCustomizationStats", ("FREE_VERSION", "FALSE"));
 		Assert.Equal(0, Goat().OpenShop.localPosition.y);
 		Assert.Equal(3000, Goat().FullVersionButton.localPosition.y);
@@ -181,7 +191,7 @@ public class CustomizationTests {
 		GoatCustomization c = Goat();
 		Near(c.material.material.color, 1, 1, 1);
 		Touch(333, 300);
-		Near(c.material.material.color, 0, 0.5f, 0.5f);
+		Assert.Contains("Goat colour (0.00, 0.50, 0.50)", ScreenText());
 		Tap("Back");
 		Assert.Contains("scene: SplashScreen", Play.Said);
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("GOAT_COLOR_G"), 2);
@@ -209,7 +219,7 @@ public class CustomizationTests {
 		Touch(223, 372);
 		Near(c.material.material.color, 0, 0, 0);
 		Tap("CloseNoCoins");
-		Assert.True(c.MainPanel.activeSelf);
+		Assert.NotNull(GameObject.Find("MainPanel"));
 		Assert.True(c.material.enabled);
 		Touch(223, 372);
 		Near(c.material.material.color, 0.8f, 0.2f, 0);

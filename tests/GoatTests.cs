@@ -58,11 +58,13 @@ public class GoatTests {
 
 	[Fact]
 	public void StickRunsAndTurnsGoatJumpRamsDieReviveAndSwipeTurnsCamera () {
+		// Seeded: no random bleat adds to the ram's hit.
+		Random.seed = 1;
 		Free(("MODE", "FREE"), ("GOAT_LIFE", 1));
 		Transform cam = a._camera.transform;
-		Stick(0, 1, 0.5f);
-		Assert.InRange(goat.transform.position.z, 3.5f, 4.5f);
-		Assert.InRange(cam.position.z, 1, 2.5f);
+		Stick(0, 1, 1.5f);
+		Assert.InRange(goat.transform.position.z, 11.5f, 12.5f);
+		Assert.InRange(cam.position.z, 9, 10.5f);
 		Press("JumpButton");
 		Assert.Equal(2.85f, goat.rigidbody.velocity.y, 3);
 		EngineHost.Collide(goat, O("Crate"));
@@ -90,9 +92,9 @@ public class GoatTests {
 		Transform spark = O("GravityGunTrail").transform;
 		Assert.Equal(0.5f, spark.localPosition.magnitude, 3);
 		Assert.Equal(Color.green, spark.GetComponent<TrailRenderer>().material.color);
-		Assert.False(gun.GravityGunButton.activeSelf);
+		Assert.Null(O("GravityGunButton"));
 		PickGun();
-		Assert.True(gun.GravityGunButton.activeSelf);
+		Assert.NotNull(O("GravityGunButton"));
 		Assert.Equal("gravity gun!", pc.mainText.text);
 		Assert.Contains("sound: gravity gun pickup", Play.Said);
 		GameObject barrel = InFront("Barrel", 2);
@@ -100,7 +102,7 @@ public class GoatTests {
 		Assert.True(gun.heldObject && gun.heldTransform == barrel.transform && !barrel.rigidbody.useGravity);
 		EngineHost.Run(1);
 		Assert.InRange(Vector3.Distance(barrel.transform.position, gun.targetPositionTransform.position), 0, 0.1f);
-		Assert.InRange(gun.GravityGunSprite.fillAmount, 0.91f, 0.93f);
+		Assert.Contains("fill GravityGunEnergy: 0.92", ScreenText());
 		Gun();
 		Assert.False(gun.heldObject);
 		Assert.True(barrel.rigidbody.useGravity);
@@ -142,7 +144,7 @@ public class GoatTests {
 	public void UpgradeLevelsAreClampedIntoStatsAndJumpsAreLimitedUnlessFlappy () {
 		Free(("GOAT_SPEED", 3), ("GOAT_JUMP", 9), ("GOAT_LIFE", 0), ("GOAT_RAM", 2), ("GOAT_GUN", 9));
 		Assert.Equal(new float[] { 10, 4.35f, 90, 1100 }, new float[] { a.RUN_SPEED, a.JUMP_SPEED, a.LIFE, a.RAM_FORCE });
-		Assert.True(gun.GravityGunButton.activeSelf);
+		Assert.NotNull(O("GravityGunButton"));
 		Stick(0, 1, 0.1f);
 		Assert.Equal(10, goat.rigidbody.velocity.z, 3);
 		for (int i = 0; i < 3; i++)
@@ -152,6 +154,7 @@ public class GoatTests {
 		Press("JumpButton");
 		Assert.Equal(13.05f, goat.rigidbody.velocity.y, 3);
 		Free(("FLAPPY_GOAT", 1));
+		Assert.Equal(90, a.LIFE);
 		for (int i = 0; i < 3; i++)
 			Press("JumpButton");
 		Assert.Equal(8.55f, goat.rigidbody.velocity.y, 3);

@@ -10,7 +10,7 @@ public class LaunchTests {
 		Assert.Equal("TRUE", PlayerPrefs.GetString("SOUND"));
 		Assert.Equal(2400, PlayerPrefs.GetInt("FIRST_VERSION"));
 		Assert.StartsWith("NEW_", PlayerPrefs.GetString("QUALITY"));
-		Assert.Equal(0, PlayerPrefs.GetInt("GAME_COUNTER"));
+		Assert.Equal(0, PlayerPrefs.GetInt("GAME_COUNTER", -1));
 		Assert.Contains("scene: menu", Play.Said);
 		Assert.Equal("menu", Application.loadedLevelName);
 		Play.Clean();

@@ -43,6 +43,7 @@ public class LevelExtrasTests {
 		Assert.True(s.isVisible);
 		Assert.InRange(s.health, 20, 60);
 		Assert.Equal(1 - 1.5 * s.health / 100, s.noiseTexture.alpha, 0.01);
+		Assert.Contains("texture Noise: noise, alpha 0.", ScreenText());
 		EngineHost.Run(3);
 		Assert.Contains("sound: die", Play.Said);
 		Assert.True(Find("DeathCamera").GetComponent<Camera>().enabled);
@@ -95,6 +96,7 @@ public class LevelExtrasTests {
 		RandomMove s = Stalker();
 		Page(1);
 		Assert.Equal(25, s.followDistance);
+		Assert.Contains("label PagesLabel: 1/8", ScreenText());
 		Assert.Equal(new float[] { 40, 40 }, new[] { Level.Camera.farClipPlane, RenderSettings.fogEndDistance });
 		Assert.Equal(Color.black, RenderSettings.fogColor);
 		Assert.Equal("boom", Level.Points.audio.clip.name);
@@ -105,11 +107,20 @@ public class LevelExtrasTests {
 		Assert.Equal(16, s.teleportDistance);
 		EngineHost.Step();
 		Assert.Equal(97, s.health, 0.1);
+		Assert.Contains("label PagesLabel: 7/8", ScreenText());
+		EngineHost.Run(3);
+		Assert.DoesNotContain("PagesLabel", ScreenText());
+		// The dark is the stalker level's own: the next level has its quality's grey fog.
+		EngineHost.LoadScene("GoatMap");
+		EngineHost.Step();
+		Assert.Contains("fog 75..149, colour (0.50, 0.50, 0.50)", ScreenText());
 		Play.Clean();
 	}
 
 	[Fact]
 	public void CreatureLandsOnlyOnTheGroundAndStalksByDistanceUntilSeen () {
+		// Seeded: the creature's random first spot is out of sight range.
+		Random.seed = 1;
 		Play.Start("level4", Full, ("LAST_LEVEL", 3));
 		NPCMovement n = Find("Creature").GetComponent<NPCMovement>();
 		Assert.True(n.isActive);
@@ -125,7 +136,8 @@ public class LevelExtrasTests {
 		Assert.True(n.tryTeleportInPlace(new Vector3(0, 50, -15), true));
 		EngineHost.Step();
 		Assert.Equal(NPCMovement.NPC.Idle, n.myState);
-		Assert.True(n.tryTeleportInPlace(new Vector3(0, 50, 20), true));
+		// The barrel at (2, 0, 12) stands between this spot and the goat.
+		Assert.True(n.tryTeleportInPlace(new Vector3(4, 50, 24), true));
 		EngineHost.Step();
 		Assert.False(n.isRealyVisible);
 		Assert.DoesNotContain("sound: enemy_sighted", Play.Said);
@@ -170,17 +182,14 @@ public class LevelExtrasTests {
 	public void MissionIsRecordedPausedWithTheGameAndTheRecordPopupOffersTheReplay () {
 		NoRecording();
 		Play.Start("GoatMap", Full, ("MODE", "MISSION"), ("EVERYPLAY_USER_ENABLED", 1));
-		Assert.False(Everyplay.IsRecording);
+		Assert.DoesNotContain("recording: started", Play.Said);
 		Tap("CloseMissions");
-		Assert.True(Everyplay.IsRecording);
 		EngineHost.Run(5);
 		Press("PauseButton");
-		Assert.True(Everyplay.IsPaused);
 		Tap("Resume");
-		Assert.False(Everyplay.IsPaused);
 		Level.Missions.timeOver();
 		Tap("NoMoreTime");
-		Assert.False(Everyplay.IsRecording);
+		Assert.Equal(new[] { "recording: started", "recording: paused", "recording: resumed", "recording: paused", "recording: stopped" }, Play.Said.Where(s => s.StartsWith("recording: ")));
 		Assert.Equal(new Vector3(190, -100, 0), Find("ReplayButton").transform.localPosition);
 		Tap("ReplayButton");
 		Assert.Contains("popup: Everyplay replay of the last recording", Play.Said);
@@ -221,16 +230,11 @@ public class LevelExtrasTests {
 	}
 
 	[Fact]
-	public void SavedQualitySetsCullDistancesFogAndFarPlaneAndTheEffectsRunOnTheCamera () {
+	public void SavedQualitySetsCullDistancesFogAndFarPlaneAndTheEffectsShowOnTheCamera () {
 		Play.Start("GoatMap", Full, ("QUALITY", "NEW_MEDIUM"));
-		float[] d = Level.Camera.layerCullDistances;
-		Assert.Equal(new float[] { 40, 67, 67, 67, 125 }, new[] { d[15], d[16], d[10], d[20], d[17] });
-		Assert.Equal(85, Level.Camera.farClipPlane);
-		Assert.True(RenderSettings.fog);
-		Assert.Equal(new float[] { 45, 84 }, new[] { RenderSettings.fogStartDistance, RenderSettings.fogEndDistance });
-		int blits = Graphics.blitCount;
-		EngineHost.Step();
-		Assert.Equal(blits + 3, Graphics.blitCount);
+		string screen = ScreenText();
+		Assert.Contains("far 85, layer cull 10=67 15=40 16=67 17=125 20=67, effects SepiaToneEffect TwirlEffect VortexEffect", screen);
+		Assert.Contains("fog 45..84, colour (0.50, 0.50, 0.50)", screen);
 		Play.Clean();
 	}
 

@@ -78,8 +78,8 @@ public class MenuTests {
 		Launch();
 		Assert.False(Shown("CatAd"));
 		Relaunch();
-		Assert.True(GameObject.Find("CatAd1").GetComponent<UITexture>().enabled);
-		Assert.False(GameObject.Find("CatAd2").GetComponent<UITexture>().enabled);
+		Assert.Contains("texture CatAd1: CatAd1", Play.ScreenText());
+		Assert.DoesNotContain("CatAd2", Play.ScreenText());
 		Assert.Equal(1, PlayerPrefs.GetInt("CAT_AD_COUNT"));
 		Tap("CatAdClose");
 		Tap("Settings");
@@ -88,8 +88,8 @@ public class MenuTests {
 		Assert.Equal("menu", Application.loadedLevelName);
 		Assert.False(Shown("CatAd"));
 		Relaunch();
-		Assert.False(GameObject.Find("CatAd1").GetComponent<UITexture>().enabled);
-		Assert.True(GameObject.Find("CatAd2").GetComponent<UITexture>().enabled);
+		Assert.DoesNotContain("CatAd1", Play.ScreenText());
+		Assert.Contains("texture CatAd2: CatAd2", Play.ScreenText());
 		Tap("CatAdOpen");
 		Assert.False(Shown("CatAd"));
 		Assert.Contains("url: https://play.google.com/store/apps/details?id=com.example.catgame", Play.Said);

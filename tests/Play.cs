@@ -41,7 +41,14 @@ public static class Play {
 		EngineHost.Step();
 	}
 
-	public static bool Heard (string line) { return Said.Contains(line); }
+	/// What the program's `screen` command prints now.
+	public static string ScreenText () {
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter text = new System.IO.StringWriter();
+		System.Console.SetOut(text);
+		try { Program.ShowScreen(); } finally { System.Console.SetOut(console); }
+		return text.ToString();
+	}
 
 	/// No script threw: the engine logs a script's exception as an error.
 	public static void Clean () { Assert.DoesNotContain(Said, s => s.StartsWith("error: ")); }

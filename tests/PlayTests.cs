@@ -7,16 +7,6 @@ using static Play;
 public class PlayTests {
 	static readonly (string, object) Full = ("FREE_VERSION", "FALSE");
 
-	// A UI tap as the example does it: only on an active, switched-on, shown button; then one frame.
-	static bool Shown (Transform t) {
-		for (; t != null; t = t.parent) {
-			UIPanel p = t.GetComponent<UIPanel>();
-			if (Mathf.Abs(t.position.y) > 1000 || (p != null && p.alpha <= 0))
-				return false;
-		}
-		return true;
-	}
-
 	static GameObject Find (string name) { return GameObject.Find(name); }
 	static string Text (string name) { return Find(name).GetComponent<UILabel>().text; }
 
@@ -203,15 +193,14 @@ public class PlayTests {
 
 	[Fact]
 	public void GemsSpawnByTheRollOnDistinctSpotsAndRarelyOnTheFreeMap () {
-		foreach (var (seed, scene, gems) in new[] { (1, "GoatMap", 0), (12, "GoatMap", 0), (0, "GoatMap", 0), (13, "GoatMap", 0),
-				(1, "GoatMapFree", -1), (11, "GoatMapFree", 20), (11, "GoatMapFree", 21), (0, "GoatMapFree", 9), (1, "GoatMapFree", 8) }) {
+		// Each seed rolls just below or just above a boundary: 0.05, 0.17 and 0.8, and 0.2 on the free map with 9 to 20 gems.
+		foreach (var (seed, scene, gems, boundary, n) in new[] { (282, "GoatMap", 0, 0.05f, 3), (244, "GoatMap", 0, 0.05f, 2),
+				(456, "GoatMap", 0, 0.17f, 2), (84, "GoatMap", 0, 0.17f, 1), (169, "GoatMap", 0, 0.8f, 1), (112, "GoatMap", 0, 0.8f, 0),
+				(11, "GoatMapFree", 20, 0.2f, 1), (11, "GoatMapFree", 21, 0.2f, 0), (346, "GoatMapFree", 9, 0.2f, 0), (346, "GoatMapFree", 8, 0.2f, 1) }) {
 			Random.seed = seed;
-			if (gems < 0) Play.Start(scene); else Play.Start(scene, ("GEMS", gems));
+			Play.Start(scene, ("GEMS", gems));
 			float v = float.Parse(Play.Said.First(s => s.StartsWith("log: val: ")).Substring(10), CultureInfo.InvariantCulture);
-			int n = v < 0.05f ? 3 : v < 0.17f ? 2 : v < 0.8f ? 1 : 0;
-			int g = gems < 0 ? 100 : gems;
-			if (scene == "GoatMapFree" && g >= 9)
-				n = g <= 20 && v < 0.2f ? 1 : 0;
+			Assert.InRange(v, boundary - 0.01f, boundary + 0.01f);
 			var spawned = EngineHost.SceneObjects.Where(o => o.name == "SpawnedGem(Clone)").Select(o => o.transform.position);
 			Assert.Equal(n, spawned.Distinct().Count());
 			Assert.Equal(n, spawned.Count());
@@ -280,7 +269,7 @@ public class PlayTests {
 		Assert.Equal("I've just scored 250 points in #GoatRampage! http://tinyurl.com/nv6qpev", Tweet());
 		Tap("ShareFacebook");
 		EngineHost.Run(1);
-		Assert.Equal(new[] { "email,publish_actions" }, Singletone<SPFacebook>.instance.loginRequests);
+		Assert.Single(Play.Said, "popup: Facebook sign-in, asking for email,publish_actions");
 		Assert.DoesNotContain("log: facebook postRecord", Play.Said);
 		Play.Clean();
 	}

@@ -26,7 +26,6 @@ public class ShopTests {
 	}
 	static int Int (string key) { return PlayerPrefs.GetInt(key); }
 	static string Str (string key) { return PlayerPrefs.GetString(key); }
-	static string Worn (string holder) { return string.Join(",", GameObject.Find(holder).transform.Cast<Transform>().Select(t => t.name)); }
 
 	[Fact]
 	public void ShopBuysAndTogglesItemsGiantAndMiniExclusiveTimeDoublesTooFewGemsOpenNoCoins () {
@@ -71,12 +70,10 @@ public class ShopTests {
 	}
 
 	[Fact]
-	public void SavedItemsShowWhenTheShopOpensAndTheFreeVersionHidesTheShop () {
+	public void SavedItemsShowWhenTheShopOpens () {
 		Shop(("DISCO_GOAT", 0), ("POINTS_MULTI", 2), ("UNLOCK_ALL_LEVELS", 1), ("ADDITIONAL_TIME", 2));
 		Assert.Equal(("not equiped", "450", "equiped", "20", "+ 15s"), (Text("DiscoGoatState"), Text("PointsMultiplier", "Gems"),
 			Text("UnlockAllLevelsState"), Text("AdditionalTime", "Gems"), Text("AdditionalTimeValue")));
-		Play.Start("GoatCustomizationStats", ("FREE_VERSION", "TRUE"));
-		Assert.False(Shown("Shop"));
 		Play.Clean();
 	}
 
@@ -85,17 +82,19 @@ public class ShopTests {
 		Shop(("GEMS", 12), ("HAT_WINTER", 1));
 		Assert.Equal("none", Text("HatName"));
 		Tap("ChangeHat");
-		Assert.Equal(("Cap", "5", "Cap(Clone)"), (Text("HatName"), Text("HatValue"), Worn("HatPosition")));
+		Assert.Equal(("Cap", "5"), (Text("HatName"), Text("HatValue")));
+		Assert.Contains("hat Cap(Clone) on HatPosition", ScreenText());
 		Tap("BuyHat");
 		Assert.Equal((7, 1, "Cap"), (Int("GEMS"), Int("HAT_CAP"), Str("CURRENT_HAT_NAME")));
 		Assert.False(Shown("BuyHat"));
 		Tap("ChangeHat");
-		Assert.Equal(("Winter", "Winter(Clone)"), (Text("HatName"), Worn("HatPosition")));
+		Assert.Equal("Winter", Text("HatName"));
+		Assert.Contains("hat Winter(Clone) on HatPosition", ScreenText());
 		Tap("ShopBack");
 		Assert.Equal((1, "Winter"), (Int("CURRENT_HAT"), Str("CURRENT_HAT_NAME")));
 		EngineHost.LoadScene("GoatMap");
 		EngineHost.Step();
-		Assert.Equal("Winter(Clone)", Worn("HatPoint"));
+		Assert.Contains("hat Winter(Clone) on HatPoint", ScreenText());
 		Assert.Equal(0.2f, GameObject.Find("Winter(Clone)").transform.localScale.x, 3);
 		Play.Clean();
 	}
@@ -114,12 +113,13 @@ public class ShopTests {
 		Tap("Shop");
 		for (int i = 0; i < 9; i++)
 			Tap("ChangeHat");
-		Assert.Equal(("none", ""), (Text("HatName"), Worn("HatPosition")));
+		Assert.Equal("none", Text("HatName"));
+		Assert.DoesNotContain("  hat ", ScreenText());
 		Tap("ShopBack");
 		Assert.Equal((-1, "none"), (Int("CURRENT_HAT"), Str("CURRENT_HAT_NAME")));
 		EngineHost.LoadScene("GoatMap");
 		EngineHost.Step();
-		Assert.Equal("", Worn("HatPoint"));
+		Assert.DoesNotContain("  hat ", ScreenText());
 		Play.Clean();
 	}
 

@@ -20,6 +20,7 @@ public class WorldTests {
 		Go();
 		Assert.False(C<EasyButton>("EnterVehicle").enabled);
 		Goat(P("Car") + Vector3.right * 2);
+		Assert.Contains("sound: vehicle notification", Play.Said);
 		Press("EnterVehicle");
 		Assert.Contains("sound: car_start", Play.Said);
 		Assert.False(Level.Goat.renderer.enabled || Level.Points.JoyStick.enabled || C<EasyJoystick>("ThrottleStick").enabled || C<EasyButton>("FireButton").enabled);
@@ -65,7 +66,7 @@ public class WorldTests {
 		Vector3 start = new Vector3(-10, 0, 10);
 		Ride("CoolCar");
 		Assert.Equal(start, P("CoolCarBody"));
-		Assert.True(C<Renderer>("JeepBody1").enabled && C<Collider>("BodyCollider2").enabled && O("CoolCarDriver").activeSelf);
+		Assert.True(C<Renderer>("JeepBody1").enabled && C<Collider>("BodyCollider2").enabled && O("CoolCarDriver") != null);
 		Stick("VehicleStick", 0, 1, 1);
 		Vector3 end = P("CoolCarBody");
 		Assert.True(end.z > start.z + 5);

@@ -1,15 +1,11 @@
-// Stand-in for the Everyplay screen-recording service: plain, nothing is captured; the state is kept.
-using System.Collections.Generic;
+// Stand-in for the Everyplay screen-recording service: plain, nothing is captured; each change of the recording reaches the host as a "recording" line.
 using UnityEngine;
 
 public static class Everyplay {
-	// Metadata of the current or last recording.
-	public static readonly Dictionary<string, object> Metadata = new Dictionary<string, object>();
+	static bool paused;
 
 	public static bool IsRecording { get; private set; }
-	public static bool IsPaused { get; private set; }
 	public static bool HasRecording { get; private set; }
-	public static bool HasThumbnail { get; private set; }
 
 	public static bool IsSupported () {
 		return true;
@@ -19,34 +15,38 @@ public static class Everyplay {
 		return true;
 	}
 
+	// Nothing here reads a recording's metadata.
 	public static void SetMetadata (string key, object value) {
-		Metadata[key] = value;
 	}
 
 	public static void StartRecording () {
-		Metadata.Clear();
-		HasThumbnail = false;
-		IsPaused = false;
+		paused = false;
 		IsRecording = true;
+		EngineHost.Say("recording", "started");
 	}
 
 	public static void PauseRecording () {
-		if (IsRecording) IsPaused = true;
+		if (!IsRecording || paused) return;
+		paused = true;
+		EngineHost.Say("recording", "paused");
 	}
 
 	public static void ResumeRecording () {
-		IsPaused = false;
+		if (!paused) return;
+		paused = false;
+		EngineHost.Say("recording", "resumed");
 	}
 
 	public static void StopRecording () {
 		if (!IsRecording) return;
 		IsRecording = false;
-		IsPaused = false;
+		paused = false;
 		HasRecording = true;
+		EngineHost.Say("recording", "stopped");
 	}
 
+	// No thumbnail is kept here.
 	public static void TakeThumbnail () {
-		if (IsRecording) HasThumbnail = true;
 	}
 
 	public static void PlayLastRecording () {

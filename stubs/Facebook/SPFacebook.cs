@@ -1,11 +1,10 @@
 // Stand-in for the Facebook plugin's SPFacebook: plain, no one can sign in here, so no user data or post succeeds.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class SPFacebook : EventDispatcher {
 	public FacebookUserInfo userInfo;
 	public List<FacebookUserInfo> firendsList = new List<FacebookUserInfo>();
-	// Every Login request's permissions, in order.
-	public List<string> loginRequests = new List<string>();
 
 	public bool IsLoggedIn {
 		get { return false; }
@@ -15,8 +14,9 @@ public class SPFacebook : EventDispatcher {
 		answer("facebook_inited", null);
 	}
 
+	/// The sign-in request shows; it is never answered.
 	public void Login (string scopes) {
-		loginRequests.Add(scopes);
+		EngineHost.Say("popup", "Facebook sign-in, asking for " + scopes);
 	}
 
 	public void Logout () {

@@ -1,4 +1,6 @@
 // Stand-in for the game engine's audio (UnityEngine 4.x API): nothing is heard; each clip that starts reaches the host as a "sound".
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
 
@@ -18,8 +20,9 @@ namespace UnityEngine {
 		public bool loop, playOnAwake = true;
 		public float pitch = 1, volume = 1, dopplerLevel = 1, minDistance = 1, maxDistance = 500;
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
-		bool playing, muted;
+		bool playing, muted, waiting;
 		float startedAt;
+		static readonly List<AudioSource> awake = new List<AudioSource>();
 
 		/// Playing until Stop, or until the clip's length (at this pitch) has passed in real time unless it loops.
 		public bool isPlaying {
@@ -31,18 +34,33 @@ namespace UnityEngine {
 		/// Unmuting a source that is playing makes its clip heard from then on.
 		public bool mute {
 			get { return muted; }
-			set { if (muted && !value && isPlaying) Heard(); muted = value; }
+			set { if (muted && !value && isPlaying && !waiting) Heard(); muted = value; }
 		}
 
 		void Heard () { if (!AudioListener.pause) EngineHost.Say("sound", clip.name); }
 
-		void Awake () { if (playOnAwake) Play(); }
+		/// Played on awake: heard only if still playing and unmuted once the frame that follows has run (its Starts may stop it).
+		void Awake () {
+			if (playOnAwake && Begin()) { waiting = true; awake.Add(this); }
+		}
+
+		internal static void FrameRun () {
+			foreach (AudioSource a in awake) {
+				a.waiting = false;
+				if (!a.destroyed && a.enabled && !a.muted && a.isPlaying) a.Heard();
+			}
+			awake.Clear();
+		}
 
 		public void Play () {
-			if (clip == null || !enabled || !gameObject.activeInHierarchy) return;
+			if (Begin() && !muted) Heard();
+		}
+
+		bool Begin () {
+			if (clip == null || !enabled || !gameObject.activeInHierarchy) return false;
 			playing = true;
 			startedAt = Time.realtimeSinceStartup;
-			if (!muted) Heard();
+			return true;
 		}
 
 		public void Stop () { playing = false; }

@@ -68,6 +68,7 @@ namespace UnityEngine {
 			if (!scenes.TryGetValue(name, out build)) { Debug.LogError("Level '" + name + "' couldn't be loaded: no builder registered"); return; }
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && !go.IsAsset && !go.transform.Root.gameObject.keep) Kill(go);
 			Application.loadedLevelName = name;
+			RenderSettings.Defaults();
 			Say("scene", name);
 			building = true;
 			try { build(); } finally { building = false; }
@@ -77,7 +78,7 @@ namespace UnityEngine {
 
 		public static void PressKey (KeyCode key) { pressed.Add(key); }
 
-		/// One frame: Start, FixedUpdate steps, Update, coroutines and invokes, LateUpdate, OnGUI, OnRenderImage, destroys, scene load.
+		/// One frame: Start, FixedUpdate steps, Update, coroutines and invokes, LateUpdate, OnGUI, OnRenderImage, destroys, sounds played on awake, scene load.
 		public static void Step () {
 			frame++;
 			Time.real += FrameSeconds;
@@ -106,6 +107,7 @@ namespace UnityEngine {
 				}
 			}
 			Flush();
+			AudioSource.FrameRun();
 			if (pendingLoad != null) { string n = pendingLoad; pendingLoad = null; Load(n); }
 			keys.Clear();
 		}

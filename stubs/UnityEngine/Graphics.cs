@@ -7,10 +7,21 @@ namespace UnityEngine {
 		public static void Blit (Texture source, RenderTexture dest, Material mat) { blitCount++; }
 	}
 
+	/// Per scene: back to the defaults when a scene loads.
 	public static class RenderSettings {
 		public static bool fog;
-		public static Color fogColor = new Color(0.5f, 0.5f, 0.5f);
-		public static float fogDensity = 0.01f, fogStartDistance = 0, fogEndDistance = 300;
+		public static Color fogColor;
+		public static float fogDensity, fogStartDistance, fogEndDistance;
+
+		static RenderSettings () { Defaults(); }
+
+		internal static void Defaults () {
+			fog = false;
+			fogColor = new Color(0.5f, 0.5f, 0.5f);
+			fogDensity = 0.01f;
+			fogStartDistance = 0;
+			fogEndDistance = 300;
+		}
 	}
 
 	public static class QualitySettings {
