@@ -292,19 +292,11 @@ public static class Level {
 		Button("NoMoreTime", mc.BuyMoreTime.transform, mc, "closeBuyMoreTime");
 		mc.BuyMoreTime.SetActive(false);
 
-		// The gem shop, parked off screen: a button per pack with its gold, gem and price labels.
-		mc.BuyMoreGems = Obj("BuyGemsPanel", go.transform, Away.x, Away.y);
-		BuyGemsPanel gems = mc.BuyMoreGems.AddComponent<BuyGemsPanel>();
+		// The gem shop, parked off screen: closing goes back to the missions, a bought pack updates the HUD.
+		BuyGemsPanel gems = Scenes.GemsPanel(go.transform, mc, "closeBuyGemsPanel");
 		gems.UpdateReceiver = pc.gameObject;
-		string[] packs = { "StarterPack", "MediumPack", "GemPack", "GoldPack", "GemDealer", "GemMine", "GoatOfWallstreet" };
-		for (int i = 0; i < packs.Length; i++) {
-			Transform b = Button(packs[i], mc.BuyMoreGems.transform, gems, "buy" + packs[i]).transform;
-			Label("GoldValue", b, "");
-			Label("GemValue", b, "");
-			Label("Dollars", b, "");
-			typeof(BuyGemsPanel).GetField("InfoLevel" + (i + 1)).SetValue(gems, b);
-		}
-		Button("CloseGems", mc.BuyMoreGems.transform, mc, "closeBuyGemsPanel");
+		mc.BuyMoreGems = gems.gameObject;
+		mc.BuyMoreGems.transform.localPosition = Away;
 		mc.BuyMoreGems.SetActive(false);
 		go.SetActive(false);
 	}

@@ -250,8 +250,8 @@ public static class Scenes {
 		return t;
 	}
 
-	/// <summary>The gem shop (ChooseLevel and customization): one button per pack, each with its gold, gem and price labels.</summary>
-	static BuyGemsPanel GemsPanel (Transform parent, Component owner, string close) {
+	/// <summary>The gem shop (ChooseLevel, customization and the missions): one button per pack, each with its gold, gem and price labels.</summary>
+	public static BuyGemsPanel GemsPanel (Transform parent, Component owner, string close) {
 		GameObject go = Obj("BuyGemsPanel", parent);
 		BuyGemsPanel g = go.AddComponent<BuyGemsPanel>();
 		g.UpdateReceiver = owner.gameObject;

@@ -18,14 +18,6 @@ public class EventDispatcher : MonoBehaviour {
 		remove(eventName, listener);
 	}
 
-	public void removeEventListener (string eventName, Action listener) {
-		remove(eventName, listener);
-	}
-
-	public void dispatch (string eventName) {
-		dispatch(eventName, null);
-	}
-
 	public void dispatch (string eventName, object data) {
 		List<Delegate> list;
 		if (!listeners.TryGetValue(eventName, out list)) return;

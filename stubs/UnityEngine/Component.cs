@@ -16,8 +16,6 @@ namespace UnityEngine {
 		public T GetComponentInChildren<T> () { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T> () { return go.GetComponentsInChildren<T>(); }
 
-		public void SendMessage (string methodName) { go.SendMessage(methodName); }
-		public void SendMessage (string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage (string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 

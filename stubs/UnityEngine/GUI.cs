@@ -21,7 +21,6 @@ namespace UnityEngine {
 
 	public static class GUI {
 		public static GUISkin skin { get; set; } = new GUISkin();
-		public static void Label (Rect position, string text) { EngineHost.GuiLabels.Add(text); }
 		public static void Label (Rect position, string text, GUIStyle style) { EngineHost.GuiLabels.Add(text); }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine {
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject () : this("New Game Object") { }
 		public GameObject (string name) {
 			this.name = name;
 			tr = (Transform)Create(typeof(Transform));
@@ -22,7 +21,6 @@ namespace UnityEngine {
 
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy { get { return selfActive && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
 		internal bool IsAsset { get { return tr.Root.gameObject.asset; } }
 
@@ -93,8 +91,6 @@ namespace UnityEngine {
 			foreach (Transform ch in tr.children) if (ch.gameObject.selfActive) ch.gameObject.Collect(found);
 		}
 
-		public void SendMessage (string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage (string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		/// Calls the method (any access, no parameter or one) on every script; an IEnumerator result starts as a coroutine.

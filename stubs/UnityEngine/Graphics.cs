@@ -1,10 +1,7 @@
 // Stand-in for the game engine's Graphics and rendering settings (UnityEngine 4.x API): values are kept, nothing is drawn.
 namespace UnityEngine {
 	public static class Graphics {
-		/// How many blits were asked for.
-		public static int blitCount;
-
-		public static void Blit (Texture source, RenderTexture dest, Material mat) { blitCount++; }
+		public static void Blit (Texture source, RenderTexture dest, Material mat) { }
 	}
 
 	/// Per scene: back to the defaults when a scene loads.

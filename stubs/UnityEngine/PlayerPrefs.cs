@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine {
 	public static class PlayerPrefs {
@@ -18,14 +17,14 @@ namespace UnityEngine {
 		public static void DeleteKey (string key) { values.Remove(key); Save(); }
 		public static void DeleteAll () { values.Clear(); Save(); }
 
-		/// One line per key: kind (i, f, s), key and value, tab-separated, with \ escapes.
+		/// One line per key: kind (i, f, s), key and value, tab-separated.
 		public static void Save () {
 			if (EngineHost.SaveFile == null) return;
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> p in values) {
 				string kind = p.Value is int ? "i" : p.Value is float ? "f" : "s";
 				string text = p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : p.Value.ToString();
-				lines.Add(kind + "\t" + Esc(p.Key) + "\t" + Esc(text));
+				lines.Add(kind + "\t" + p.Key + "\t" + text);
 			}
 			File.WriteAllLines(EngineHost.SaveFile, lines);
 		}
@@ -37,21 +36,8 @@ namespace UnityEngine {
 			foreach (string line in File.ReadAllLines(path)) {
 				string[] f = line.Split('\t');
 				if (f.Length != 3) continue;
-				string key = Unesc(f[1]), text = Unesc(f[2]);
-				values[key] = f[0] == "i" ? int.Parse(text, CultureInfo.InvariantCulture) : f[0] == "f" ? float.Parse(text, CultureInfo.InvariantCulture) : (object)text;
+				values[f[1]] = f[0] == "i" ? int.Parse(f[2], CultureInfo.InvariantCulture) : f[0] == "f" ? float.Parse(f[2], CultureInfo.InvariantCulture) : (object)f[2];
 			}
-		}
-
-		static string Esc (string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-		static string Unesc (string s) {
-			StringBuilder b = new StringBuilder();
-			for (int i = 0; i < s.Length; i++) {
-				char c = s[i];
-				if (c == '\\' && i + 1 < s.Length) { c = s[++i]; c = c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c; }
-				b.Append(c);
-			}
-			return b.ToString();
 		}
 	}
 }

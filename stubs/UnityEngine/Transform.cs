@@ -33,8 +33,6 @@ namespace UnityEngine {
 		}
 
 		internal Transform Root { get { return parentT == null ? this : parentT.Root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild (int index) { return children[index]; }
 		/// foreach yields the direct children.
 		public IEnumerator GetEnumerator () { return children.ToArray().GetEnumerator(); }
 
@@ -69,8 +67,6 @@ namespace UnityEngine {
 			if (parentT != null) p = parentT.InverseTransformPoint(p);
 			return Div(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
 		}
-
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 
 		public void Rotate (Vector3 eulerAngles, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulerAngles), relativeTo); }
 		public void Rotate (float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
