@@ -46,13 +46,14 @@ namespace UnityEngine {
 
 		internal static void FrameRun () {
 			foreach (AudioSource a in awake) {
+				if (a.waiting && !a.destroyed && a.enabled && !a.muted && a.isPlaying) a.Heard();
 				a.waiting = false;
-				if (!a.destroyed && a.enabled && !a.muted && a.isPlaying) a.Heard();
 			}
 			awake.Clear();
 		}
 
 		public void Play () {
+			waiting = false;
 			if (Begin() && !muted) Heard();
 		}
 
