@@ -249,9 +249,11 @@ public static class Program {
 	/// <summary>The stat row's pips that are lit (not white).</summary>
 	static int Lit (Transform row) {
 		int n = 0;
-		foreach (Transform pip in row)
-			if (pip.GetComponent<UISprite>() != null && !pip.GetComponent<UISprite>().color.Equals(Color.white))
+		foreach (Transform pip in row) {
+			UISprite s = pip.GetComponent<UISprite>();
+			if (s != null && !s.color.Equals(Color.white))
 				n++;
+		}
 		return n;
 	}
 

@@ -78,8 +78,9 @@ public class MenuTests {
 		Launch();
 		Assert.False(Shown("CatAd"));
 		Relaunch();
-		Assert.Contains("texture CatAd1: CatAd1", Play.ScreenText());
-		Assert.DoesNotContain("CatAd2", Play.ScreenText());
+		string screen = Play.ScreenText();
+		Assert.Contains("texture CatAd1: CatAd1", screen);
+		Assert.DoesNotContain("CatAd2", screen);
 		Assert.Equal(1, PlayerPrefs.GetInt("CAT_AD_COUNT"));
 		Tap("CatAdClose");
 		Tap("Settings");
@@ -88,8 +89,9 @@ public class MenuTests {
 		Assert.Equal("menu", Application.loadedLevelName);
 		Assert.False(Shown("CatAd"));
 		Relaunch();
-		Assert.DoesNotContain("CatAd1", Play.ScreenText());
-		Assert.Contains("texture CatAd2: CatAd2", Play.ScreenText());
+		screen = Play.ScreenText();
+		Assert.DoesNotContain("CatAd1", screen);
+		Assert.Contains("texture CatAd2: CatAd2", screen);
 		Tap("CatAdOpen");
 		Assert.False(Shown("CatAd"));
 		Assert.Contains("url: https://play.google.com/store/apps/details?id=com.example.catgame", Play.Said);
