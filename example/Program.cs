@@ -187,7 +187,7 @@ public static class Program {
 		return f.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>What a player sees: labels, textures, fills below full, hats, lit stat pips, the goat, the camera, popups and buttons.</summary>
+	/// <summary>What a player sees: labels, textures, fills below full, toggles shown off, hats, lit stat pips, the goat, the camera, popups and buttons.</summary>
 	public static void ShowScreen () {
 		Console.WriteLine("scene " + Application.loadedLevelName);
 		List<string> buttons = new List<string>();
@@ -201,6 +201,8 @@ public static class Program {
 			UISprite fill = go.GetComponent<UISprite>();
 			if (fill != null && fill.fillAmount < 1 && Visible(go))
 				Console.WriteLine("  fill " + go.name + ": " + Number(fill.fillAmount));
+			if (fill != null && go.name.EndsWith("Off") && Visible(go))
+				Console.WriteLine("  shown off: " + go.transform.parent.name);
 			if (go.GetComponent<HatInfo>() != null && go.renderer.enabled && Visible(go))
 				Console.WriteLine("  hat " + go.name + " on " + go.transform.parent.name);
 			if (go.name.StartsWith("Stat") && Visible(go))

@@ -982,7 +982,7 @@ public class Attack : MonoBehaviour
 					
 					Rigidbody tempBody = col.rigidbody;
 					if(tempBody != null)
-						tempBody.AddExplosionForce(RAM_FORCE, col.transform.position, 0);
+						tempBody.AddExplosionForce(RAM_FORCE, myTransform.position, 0);
 				}
 			}
 			// Hits can also rise from playSound, but death is checked only here, on a collision.

@@ -23,7 +23,7 @@ public class Collectibles : MonoBehaviour
 		if(singleTouch && collected) return;
 		collected = true;
 		
-		PointController.GetInstance().addPoints(transform.name, 0);
+		PointController.GetInstance().addPoints(transform.name, money);
 		
 		if(!NO_SOUND){
 				PointController.GetInstance().playSound(soundOnCollision);

@@ -10,7 +10,7 @@ public class GemScript : MonoBehaviour {
 	{
 		// A missing GEMS key counts as 0. The written sum is also passed to PointController along
 		// with gemValue.
-		gems = gems + PlayerPrefs.GetInt("GEMS", 0);
+		gems = PlayerPrefs.GetInt("GEMS", 0);
 		gems = gems + gemValue;
 		PlayerPrefs.SetInt("GEMS", gems);
 		PointController.GetInstance().SetCurrentGems(gemValue,gems);

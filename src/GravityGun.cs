@@ -191,6 +191,10 @@ public class GravityGun : MonoBehaviour {
 							Trail.enabled = false;
 							heldObject = false;
 							heldTransform.rigidbody.useGravity = true;
+							if(isHuman && human != null) {
+								human.toggleBalloon(false);
+							}
+							isHuman = false;
 						}
 					}
 				} 

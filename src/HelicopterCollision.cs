@@ -15,9 +15,9 @@ public class HelicopterCollision : MonoBehaviour {
 			transform.gameObject.GetComponent<HelicopterScript>().killObject();
 			VC.destroyObject();
 		}else
-		if(col.transform.tag == "Untagged")
+		if(col.transform.tag == "Untagged" && col.rigidbody != null)
 		{
-			col.rigidbody.AddExplosionForce(50000, col.transform.position, 0);
+			col.rigidbody.AddExplosionForce(50000, transform.position, 0);
 		}
 	}
 	

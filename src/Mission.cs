@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One level mission: counts collected objects or points against quotas, pays gold once and saves
-/// the pass under levelKey plus the localized name.
+/// the pass under levelKey plus the name as set, before it is localized.
 /// </summary>
 [System.Serializable]
 public class Mission
@@ -34,6 +34,7 @@ public class Mission
 	public Transform Collectibles;
 	
 	private string levelKey;
+	private string saveKey;
 	
 	//[0] == letter found
 	//[1] == mission passed
@@ -45,8 +46,9 @@ public class Mission
 		this.mission_sounds = sounds;
 		this.levelKey = levelKey;
 		
-		// The name is localized before it is used in the save key, so the key depends on the
-		// current language.
+		// The save key takes the name before it is localized, so a pass outlives a change of
+		// language.
+		saveKey = levelKey + missionName;
 		missionName = Localization.Get (missionName);
 		
 		if (PlayerPrefs.HasKey("GOLD_MULTI")){
@@ -62,9 +64,9 @@ public class Mission
 		}
 		else PlayerPrefs.SetInt("GOLD_MULTI", 1);
 		
-		if (PlayerPrefs.HasKey(levelKey + missionName))
+		if (PlayerPrefs.HasKey(saveKey))
 		   {
-			if (PlayerPrefs.GetString(levelKey + missionName) == "PASSED")
+			if (PlayerPrefs.GetString(saveKey) == "PASSED")
 				{
 					passed = true;
 					Completed.spriteName = PASSED_SPRITE;
@@ -76,7 +78,7 @@ public class Mission
 					Object.Destroy(Collectibles.gameObject);
 				}
 				
-			else Debug.Log ("Misja [" + missionName + "] bledna wartosc : " + PlayerPrefs.GetString(levelKey + missionName));
+			else Debug.Log ("Misja [" + missionName + "] bledna wartosc : " + PlayerPrefs.GetString(saveKey));
 			}
 			
 			else Debug.Log ("Misja [" + missionName + "] nie zapisana do PP");
@@ -98,10 +100,10 @@ public class Mission
             	return true;
 			}
 		
+		missionContainsObject = false;
+		
         if (pointsType == PointController.pointsCollect.ALL || pointsType == type)
         {
-					missionContainsObject = false;
-					
             for (int i = 0; i < missionObjects.Length; i++)
             {
 
@@ -241,7 +243,7 @@ public class Mission
 				Completed.spriteName = PASSED_SPRITE;
 	            MissionInfoText.text = missionName + " passed!";
 			
-				PlayerPrefs.SetString(levelKey + missionName, "PASSED"); //save name.
+				PlayerPrefs.SetString(saveKey, "PASSED"); //save name.
 					
 				//change money
 				int tempGold = PlayerPrefs.GetInt("MONEY");
@@ -258,7 +260,7 @@ public class Mission
 	
 	public void deleteProgress()
 	{
-		PlayerPrefs.DeleteKey(levelKey + missionName);
+		PlayerPrefs.DeleteKey(saveKey);
 	}
 
 }

@@ -372,8 +372,9 @@ public class MoveCamera3rdPerson : MonoBehaviour {
 		rotationX += avgDeltaPosition.x * sensitivityX;
 		rotationY -= avgDeltaPosition.y * sensitivityY;
 
-		// The clamp runs before wrapping. A pitch below 0 is then wrapped up near 360 and is
-		// clamped to maximumY on the next swipe.
+		// A pitch stored wrapped near 360 is taken back below 0 before the clamp.
+		if(rotationY > 180)
+			rotationY -= 360;
 		if(rotationY < minimumY){
 			rotationY = minimumY;
 		}else if(rotationY > maximumY){

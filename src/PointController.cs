@@ -661,14 +661,14 @@ public class PointController : MonoBehaviour
             // At index 0 the previous label is the last one, wrapping around the ring.
             if (currentLabel == 0)
             {
-                tweens[tweens.Length - 1].from = tweens[tweens.Length - 1].transform.position;
+                tweens[tweens.Length - 1].from = tweens[tweens.Length - 1].transform.localPosition;
                 tweens[tweens.Length - 1].to = hidePositionDown;
                 tweens[tweens.Length - 1].duration = 0.3f;
                 tweens[tweens.Length - 1].Play(true);
             }
             else
             {
-                tweens[currentLabel - 1].from = tweens[currentLabel - 1].transform.position;
+                tweens[currentLabel - 1].from = tweens[currentLabel - 1].transform.localPosition;
                 tweens[currentLabel - 1].to = hidePositionDown;
                 tweens[currentLabel - 1].duration = 0.3f;
                 tweens[currentLabel - 1].Play(true);

@@ -41,9 +41,10 @@ public class SettingsController : MonoBehaviour {
 		SoundOn = true;
 		MusicOn = true;
 		RecordingOn = true;
-		// Defaults used when a key is missing. If QUALITY holds an unknown string, quality also
-		// stays at 1.
+		// Defaults used when a key is missing. If QUALITY holds an unknown string, quality and
+		// currentQuality also stay at 1.
 		quality = 1;
+		currentQuality = 1;
 		
 		if (PlayerPrefs.HasKey("SOUND"))
 		{
@@ -90,6 +91,8 @@ public class SettingsController : MonoBehaviour {
 			setRecording(RecordingOn);
 		} else {
 			PlayerPrefs.SetInt("EVERYPLAY_USER_ENABLED",0);
+			RecordingOn = false;
+			setRecording(RecordingOn);
 		}
 		
 		

@@ -73,7 +73,7 @@ public class CustomizationTests {
 	}
 
 	[Fact]
-	public void SavedOffTogglesAndOldQualityShowAtStartAndBackKeepsThem () {
+	public void SavedOrMissingTogglesAndQualityShowAtStartAndBackKeepsThem () {
 		Play.Start("Settings", ("SOUND", "FALSE"), ("MUSIC", "FALSE"), ("EVERYPLAY_USER_ENABLED", 1), ("QUALITY", "HIGH"));
 		SettingsController s = Settings();
 		Assert.Equal("high", s.QualityLabel.text);
@@ -86,6 +86,14 @@ public class CustomizationTests {
 		Assert.Equal("FALSE", PlayerPrefs.GetString("MUSIC"));
 		Assert.Equal(1, PlayerPrefs.GetInt("EVERYPLAY_USER_ENABLED"));
 		Assert.Equal("HIGH", PlayerPrefs.GetString("QUALITY"));
+		Play.Clean();
+
+		// With nothing saved, recording shows off and Back goes straight back, keeping it off.
+		Play.Start("Settings");
+		Assert.Equal(1, Settings().RecordingOff.alpha);
+		Tap("Back");
+		Assert.Contains("scene: SplashScreen", Play.Said);
+		Assert.Equal(0, PlayerPrefs.GetInt("EVERYPLAY_USER_ENABLED"));
 		Play.Clean();
 	}
 

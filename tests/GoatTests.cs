@@ -200,8 +200,13 @@ public class GoatTests {
 		EngineHost.Collide(goat, O("Balloon"));
 		Assert.True(pc.BalloonPeople);
 		Stick(0, 0.8f, 0.1f);
-		EngineHost.Collide(goat, O("Crate"));
+		GameObject crate = O("Crate");
+		EngineHost.Collide(goat, crate);
 		Assert.Equal(11, a.hit);
+		// A ram pushes the prop away from the goat.
+		Stick(0, 1, 0.1f);
+		EngineHost.Collide(goat, crate);
+		Assert.True(Vector3.Dot(crate.rigidbody.velocity.normalized, (crate.transform.position - goat.transform.position).normalized) > 0.999f);
 		Play.Clean();
 	}
 
@@ -214,6 +219,10 @@ public class GoatTests {
 		Assert.Equal(0, cam.eulerAngles.y, 3);
 		Swipe(640, 600, 640, 100);
 		Assert.Equal(30, cam.eulerAngles.x, 2);
+		// A pitch below 0 stays below 0 on the next swipe, down to its own clamp.
+		for (int i = 0; i < 3; i++)
+			Swipe(640, 100, 640, 600);
+		Assert.Equal(330, cam.eulerAngles.x, 2);
 		Play.Clean();
 	}
 
@@ -306,6 +315,11 @@ public class GoatTests {
 		EngineHost.Run(1.1f);
 		Assert.Equal(330, PlayerPrefs.GetInt("MONEY"));
 		Assert.Equal(1, PlayerPrefs.GetInt("L1_PASSED"));
+		// A mission that keeps its objects' points refuses them only for its own points type.
+		Mission people = mc.missions[0];
+		people.ReturnPoints = false;
+		Assert.False(people.addObject("Farmer", PointController.pointsCollect.normal));
+		Assert.True(people.addObject("Farmer", PointController.pointsCollect.car));
 		Play.Clean();
 	}
 

@@ -185,9 +185,17 @@ public class PlayTests {
 		Assert.Null(Find("Gem"));
 		Play.Clean();
 
+		// A pickup worth points scores them; a gem that stays adds one each time.
 		Play.Start("GoatMap", Full, ("GOLD_MULTI", 0));
+		Find("Gold100").GetComponent<Collectibles>().money = 5;
 		EngineHost.Trigger(Find("GOAT"), Find("Gold100"));
 		Assert.Equal(100, PlayerPrefs.GetInt("MONEY"));
+		Assert.Equal("5", Text("TotalPoints"));
+		Collectibles gem = Find("Gem").GetComponent<Collectibles>();
+		gem.singleTouch = gem.destroyOnTouch = false;
+		EngineHost.Trigger(Find("GOAT"), gem.gameObject);
+		EngineHost.Trigger(Find("GOAT"), gem.gameObject);
+		Assert.Equal(2, PlayerPrefs.GetInt("GEMS"));
 		Play.Clean();
 	}
 

@@ -89,7 +89,8 @@ public class WorldTests {
 		Stick("VehicleStick", 1, 0, 0.5f);
 		Assert.True(O("Helicopter").transform.eulerAngles.y > 5);
 		EngineHost.Collide(O("Helicopter"), O("Barrel"));
-		Assert.True(C<Rigidbody>("Barrel").velocity.y > 100);
+		Vector3 knock = C<Rigidbody>("Barrel").velocity;
+		Assert.True(knock.magnitude > 100 && Vector3.Dot(knock.normalized, (P("Barrel") - P("Helicopter")).normalized) > 0.999f);
 		EngineHost.Collide(O("Helicopter"), O("House"));
 		Goat(P("Helicopter"));
 		Assert.Contains("sound: helicopter_explosion", Play.Said);
