@@ -189,12 +189,12 @@ public class NPCMovement : MonoBehaviour
 		CancelInvoke("RegularTeleport");
 		InvokeRepeating("RegularTeleport",teleportTime,teleportTime);
 			
-        // Random placement with up to 20 tries; it may vanish from view but may not appear in
-        // view.
-        CustomTeleportEnemy(false,true,false,true,20);
         // Recomputed because minimumRange changed after the squares in Start were taken.
         minimumRangeSqr = minimumRange * minimumRange;
 		maximumRangeSqr = maximumRange * maximumRange;
+        // Random placement with up to 20 tries; it may vanish from view but may not appear in
+        // view.
+        CustomTeleportEnemy(false,true,false,true,20);
 	}
 	
 	public void DesactivateEnemy()
@@ -483,9 +483,9 @@ public class NPCMovement : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Per call, with the defaults: teleportTime 10 → 8, 6, 4, 2, 0; teleportMaxDistance 30 → 26,
-	/// 22 …; teleportChance 0.2 → 0.35, 0.5 …. TeleportEnemy is then rescheduled with the new
-	/// period.
+	/// Per call, with the defaults: teleportTime 10 → 8, 6, 4, 2, then stays at 2; teleportMaxDistance
+	/// 30 → 26, 22 …; teleportChance 0.2 → 0.35, 0.5 …. TeleportEnemy is then rescheduled with the
+	/// new period.
 	/// </summary>
 	public void ReduceDistance()
 	{
@@ -500,7 +500,8 @@ public class NPCMovement : MonoBehaviour
 		teleportChance += teleportChanceIncrease;
 		teleportMinDistance = minimumRange;
 		teleportMaxDistance -= teleportMaxDistanceDecrease;
-		teleportTime -= teleportTimeDecrease;
+		if (teleportTime > teleportTimeDecrease)
+			teleportTime -= teleportTimeDecrease;
 
 		
 		CancelInvoke("TeleportEnemy");
@@ -700,7 +701,7 @@ public class NPCMovement : MonoBehaviour
 		
 		if (Physics.Raycast (calcRight, myTransform.forward, out hit, rayDistance)) {
 			
-			if (hit.collider.gameObject.name != "Terrain" || hit.collider.gameObject.name != "map"){
+			if (hit.collider.gameObject.name != "Terrain" && hit.collider.gameObject.name != "map"){
 				
 				Debug.DrawLine(calcRight, hit.point, Color.red);
 				// Weighting the normal by 20 makes it dominate the wanted direction, so the
@@ -712,7 +713,7 @@ public class NPCMovement : MonoBehaviour
 			
 		}
 		else if (Physics.Raycast (calcLeft, myTransform.forward, out hit, rayDistance)) {
-			if (hit.collider.gameObject.name != "Terrain" || hit.collider.gameObject.name != "Player"){
+			if (hit.collider.gameObject.name != "Terrain" && hit.collider.gameObject.name != "Player"){
 				
 				Debug.DrawLine(calcLeft, hit.point, Color.red);
 				lookDirection += hit.normal*20;
@@ -735,8 +736,8 @@ public class NPCMovement : MonoBehaviour
 		Quaternion rot = Quaternion.LookRotation(lookDirection);
 		myTransform.rotation = Quaternion.Slerp(myTransform.rotation, rot, turnSpeed * Time.deltaTime);
 		
-		// Within baseDamageRange desiredVelocity is not updated, so the last velocity carries on.
-		if (currentDistance > baseDamageRange)
+		// Within instaKillRange desiredVelocity is not updated, so the last velocity carries on.
+		if (currentDistance > instaKillRange)
 		{
 			desiredVelocity = myTransform.forward * moveSpeed;
 		}

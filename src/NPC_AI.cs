@@ -129,6 +129,18 @@ void Start ()
     
     setAnimationNamesAndSpeeds();
     
+    // Only runners and chasers get an AudioSource, before changeState, as Update in Run and
+    // RandomRun and the toggles use audio without a null check.
+    if (runningAwayEnabled || chasingEnabled)
+    {
+        gameObject.AddComponent<AudioSource>();
+        audio.dopplerLevel = 0f;
+        audio.minDistance = 3f;
+        // Linear rolloff fades screams to silence at 66 units.
+        audio.maxDistance = 22f*3;
+        audio.rolloffMode = AudioRolloffMode.Linear;
+    }
+    
     // Runs the entry logic for the inspector-chosen state, including scheduling the run or chase
     // checks.
     changeState(state);
@@ -140,18 +152,6 @@ void Start ()
     {
         runningAwayCheckEnabled = false;
         chasingCheckEnabled = false;
-    }
-    
-    // Only runners and chasers get an AudioSource; Update in Run and RandomRun and the toggles use
-    // audio without a null check.
-    if (runningAwayEnabled || chasingEnabled)
-    {
-        gameObject.AddComponent<AudioSource>();
-        audio.dopplerLevel = 0f;
-        audio.minDistance = 3f;
-        // Linear rolloff fades screams to silence at 66 units.
-        audio.maxDistance = 22f*3;
-        audio.rolloffMode = AudioRolloffMode.Linear;
     }
 }
 
@@ -271,18 +271,22 @@ public void changeState(AiState newState)
         animation.clip = animation.GetClip(WALK_ANIMATION_NAME);
         animation.Play();
         changeTargetOnSphere();
+        // Without the sphere limit the direction is picked again every few seconds.
+        state = newState;
+        if (!isFreeRoamSphereLimited)
+        changeRandomDirection();
         if (disableRaycastsOnRoaming)
         raycastsEnabled = false;
         break;
         case AiState.Tween:
-        // Without an iTweenPath the character falls back to Idle; state is set first so the
-        // recursive call sees Tween as the previous state.
+        // Without an iTweenPath the character falls back to Idle; state is set to Idle first so
+        // the recursive call schedules the run or chase checks again.
         if(gameObject.GetComponent<iTweenPath>() != null)
         {
             toggleTween(true);
         }else
         {
-            state = newState;
+            state = AiState.Idle;
             changeState(AiState.Idle);
             return;
         }
@@ -328,6 +332,7 @@ public void changeState(AiState newState)
         InvokeRepeating("checkIfShouldStop", Random.value,runningCheckFrequency);
         break;
         case AiState.RandomRun:
+        state = newState;
         toggleRun(true,true);
         if (stopCheckEnabled)
         InvokeRepeating("checkIfShouldStop", Random.value,runningCheckFrequency);
@@ -394,8 +399,8 @@ void Update ()
         if (player == null)
         return;
         
-        // Re-rolls a scream whenever the previous one ends; screamAudio must be non-empty here.
-        if(!audio.isPlaying)
+        // Re-rolls a scream whenever the previous one ends, when there are screams.
+        if(screamAudio != null && screamAudio.Length > 0 && !audio.isPlaying)
         {
             audio.clip = screamAudio[Random.Range(0, screamAudio.Length)];
             audio.Play();
@@ -408,7 +413,7 @@ void Update ()
         break;
         case AiState.RandomRun:
         
-        if(!audio.isPlaying)
+        if(screamAudio != null && screamAudio.Length > 0 && !audio.isPlaying)
         {
             audio.clip = screamAudio[Random.Range(0, screamAudio.Length)];
             audio.Play();
@@ -471,7 +476,7 @@ void Moving(Vector3 lookDirection, float desiredSpeed)
             lookDirection = lookDirection+hit.normal*20;
         }else if (Physics.Raycast(middle, myTransform.forward, out hit, rayDistance, chasingMask.value))
         {
-            Debug.DrawLine(right, hit.point, Color.red);
+            Debug.DrawLine(middle, hit.point, Color.red);
             correctDirection = false;
             lookDirection = lookDirection+hit.normal*20;
         }else
@@ -539,6 +544,9 @@ void Moving(Vector3 lookDirection, float desiredSpeed)
 
     void checkIfShouldChase()
     {
+        if (player == null)
+        return;
+        
         if (!chasingEnabled)
         return;
         
@@ -552,6 +560,9 @@ void Moving(Vector3 lookDirection, float desiredSpeed)
     
     void checkIfShouldRun()
     {
+        if (player == null)
+        return;
+        
         
         if (!runningAwayCheckEnabled)
         return;
@@ -568,9 +579,8 @@ void Moving(Vector3 lookDirection, float desiredSpeed)
         if (randomFollow)
         {
             Vector2 randomVector = Random.insideUnitCircle;
-            // The y term is the start height, so after normalizing the offset is not purely
-            // horizontal and its flat radius is below followRandomRadius.
-            goToPosition = followObject.position + new Vector3(randomVector.x,startPosition.y,randomVector.y).normalized*followRandomRadius;
+            // A flat offset of followRandomRadius around the followed object.
+            goToPosition = followObject.position + new Vector3(randomVector.x,0,randomVector.y).normalized*followRandomRadius;
         }else
         goToPosition = followObject.position;
         
@@ -699,7 +709,7 @@ void Moving(Vector3 lookDirection, float desiredSpeed)
     public void changeTargetOnSphere()
     {
         Vector2 randomVector = Random.insideUnitCircle;
-        goToPosition = startPosition + new Vector3(randomVector.x,startPosition.y,randomVector.y).normalized*freeRoamLimitDistance;
+        goToPosition = startPosition + new Vector3(randomVector.x,0,randomVector.y).normalized*freeRoamLimitDistance;
     }
     
     /// <summary>
@@ -723,7 +733,7 @@ void Moving(Vector3 lookDirection, float desiredSpeed)
     {
         Vector2 randomVector = Random.insideUnitCircle;
         // Combines a point away from the player with a random offset, each runRandomRadius long.
-        goToPosition = myTransform.position +(myTransform.position -player.position).normalized*runRandomRadius + new Vector3(randomVector.x , myTransform.position.y, randomVector.y ).normalized * runRandomRadius;
+        goToPosition = myTransform.position +(myTransform.position -player.position).normalized*runRandomRadius + new Vector3(randomVector.x , 0, randomVector.y ).normalized * runRandomRadius;
         
         Vector3 secondaryGoToPosition = myTransform.position +(goToPosition - myTransform.position).normalized *runRandomMaxTime * runSpeed;
         Invoke("changeRandomRunAwayDirection",Random.value*(runRandomMaxTime - runRandomMinTime) + runRandomMinTime);

@@ -145,6 +145,25 @@ public class LevelExtrasTests {
 		EngineHost.Step();
 		Assert.True(n.isRealyVisible);
 		Assert.Contains("sound: enemy_sighted", Play.Said);
+		// Unseen within 25 of the goat, it still closes in, over a rise of the ground before either of its rays.
+		for (int i = 0; i < 5; i++)
+			n.ReduceDistance();
+		foreach (var (side, z) in new[] { (-0.75f, -23f), (0.75f, -19f) }) {
+			Vector3 toGoat = new Vector3(5, 0, -z).normalized;
+			Assert.True(n.tryTeleportInPlace(new Vector3(-5, 50, z), true));
+			n.transform.rotation = Quaternion.LookRotation(toGoat);
+			GameObject rise = new GameObject("Terrain");
+			rise.transform.position = n.transform.position + toGoat * 2 + n.transform.right * side + Vector3.up * 0.5f;
+			rise.transform.rotation = n.transform.rotation;
+			rise.AddComponent<BoxCollider>().size = new Vector3(1, 2, 2);
+			EngineHost.Run(0.2f);
+			Object.Destroy(rise);
+			Assert.True(Vector3.Dot(n.transform.forward, toGoat) > 0.99f && Vector3.Dot(n.rigidbody.velocity, toGoat) > 1);
+		}
+		// Teleport checks go on every 2 s however often the pages brought it closer.
+		Play.Said.Clear();
+		EngineHost.Run(4.1f);
+		Assert.Equal(2, Play.Said.Count(s => s == "log: NPC.teleport"));
 		Play.Clean();
 	}
 

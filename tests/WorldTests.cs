@@ -15,6 +15,19 @@ public class WorldTests {
 	// Long stretches in 0.1 s frames.
 	static void Wait (float s) { EngineHost.FrameSeconds = 0.1f; try { EngineHost.Run(s); } finally { EngineHost.FrameSeconds = 0.02f; } }
 
+	// A person as the scenes set one up: body, animations and the AI in its first state.
+	static NPC_AI Person (Vector3 at, NPC_AI.AiState state, params AudioClip[] screams) {
+		GameObject go = new GameObject("Person");
+		go.transform.position = at;
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<Animation>();
+		NPC_AI ai = go.AddComponent<NPC_AI>();
+		ai.state = state;
+		ai.screamAudio = screams;
+		ai.runningAwayEnabled = true;
+		return ai;
+	}
+
 	[Fact]
 	public void GoatGetsInNearACarDrivesItUnderItsCameraAndGetsOut () {
 		Go();
@@ -152,6 +165,27 @@ public class WorldTests {
 		Assert.Equal(NPC_AI.AiState.Dead, farmer.state);
 		Assert.False(farmer.collider.enabled);
 		Assert.NotNull(farmer.GetComponent<HumanScript>().Spine.rigidbody);
+		Play.Clean();
+	}
+
+	[Fact]
+	public void PeopleThatStartRunningScreamOrRunQuietAndRoamersPickNewTargets () {
+		Go();
+		Person(new Vector3(30, 0, 30), NPC_AI.AiState.Run, new AudioClip("scream1"));
+		NPC_AI quiet = Person(new Vector3(-30, 0, 30), NPC_AI.AiState.RandomRun);
+		Random.seed = 1;
+		NPC_AI high = Person(new Vector3(30, 10, -30), NPC_AI.AiState.FreeRoam), free = Person(new Vector3(-30, 0, -30), NPC_AI.AiState.FreeRoam);
+		high.isFreeRoamSphereLimited = true;
+		float highFar = 0, freeFar = 0;
+		for (int i = 0; i < 60; i++) {
+			Wait(0.1f);
+			highFar = System.Math.Max(highFar, Vector3.Distance(high.transform.position, new Vector3(30, 10, -30)));
+			freeFar = System.Math.Max(freeFar, Vector3.Distance(free.transform.position, new Vector3(-30, 0, -30)));
+		}
+		Assert.Contains("sound: scream1", Play.Said);
+		Assert.Equal(NPC_AI.AiState.RandomRun, quiet.state);
+		Assert.InRange(highFar, 4, 8);
+		Assert.True(freeFar > 10, freeFar.ToString());
 		Play.Clean();
 	}
 
