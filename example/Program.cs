@@ -198,10 +198,10 @@ public static class Program {
 			UITexture tex = go.GetComponent<UITexture>();
 			if (tex != null && tex.mainTexture != null && Visible(go))
 				Console.WriteLine("  texture " + go.name + ": " + tex.mainTexture.name + (tex.alpha < 1 ? ", alpha " + Number(tex.alpha) : ""));
-			UISprite fill = go.GetComponent<UISprite>();
-			if (fill != null && fill.fillAmount < 1 && Visible(go))
-				Console.WriteLine("  fill " + go.name + ": " + Number(fill.fillAmount));
-			if (fill != null && go.name.EndsWith("Off") && Visible(go))
+			UISprite sprite = go.GetComponent<UISprite>();
+			if (sprite != null && sprite.fillAmount < 1 && Visible(go))
+				Console.WriteLine("  fill " + go.name + ": " + Number(sprite.fillAmount));
+			if (sprite != null && go.name.EndsWith("Off") && Visible(go))
 				Console.WriteLine("  shown off: " + go.transform.parent.name);
 			if (go.GetComponent<HatInfo>() != null && go.renderer.enabled && Visible(go))
 				Console.WriteLine("  hat " + go.name + " on " + go.transform.parent.name);
