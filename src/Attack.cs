@@ -412,8 +412,7 @@ public class Attack : MonoBehaviour
 		float rotY = myTransform.rotation.eulerAngles.y;
 
 		float cameraRot = rotY - myRotY;
-		// Degrees to radians.
-		cameraRot *= 0.017453292f;
+		cameraRot *= Mathf.Deg2Rad;
 
 		Vector2 transformed = Vector2.zero;
 		transformed.x = deltaMove.x * Mathf.Cos(cameraRot) - deltaMove.y * Mathf.Sin(cameraRot);
@@ -785,7 +784,7 @@ public class Attack : MonoBehaviour
 			
 			moveCamera.rotateAroundTransform = myTransform;
 			
-			((Behaviour)animation).enabled = true;
+			animation.enabled = true;
 			
 			desiredVelocity = Vector3.zero;
 		
@@ -1075,7 +1074,7 @@ public class Attack : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.1f);
 		Root.rigidbody.AddForce(Vector3.up * 300, ForceMode.VelocityChange);
-		((Behaviour)animation).enabled = false;
+		animation.enabled = false;
 	}
 
 	void playSound()

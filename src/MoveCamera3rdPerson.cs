@@ -357,7 +357,7 @@ public class MoveCamera3rdPerson : MonoBehaviour {
 		foreach(Vector2 v in deltaPositions){
 			avgDeltaPosition += v;
 		}
-		avgDeltaPosition = avgDeltaPosition / (float)deltaPositions.Count;
+		avgDeltaPosition = avgDeltaPosition / deltaPositions.Count;
 
 		// The first samples are damped. One sample gives ×0.35, two give ×0.56, three give ×0.7,
 		// and four or more give ×1.

@@ -3,6 +3,8 @@ using System;
 
 namespace UnityEngine {
 	public static class Mathf {
+		public const float Deg2Rad = (float)Math.PI / 180f;
+
 		public static float Abs (float f) { return Math.Abs(f); }
 		public static float Sin (float f) { return (float)Math.Sin(f); }
 		public static float Cos (float f) { return (float)Math.Cos(f); }
