@@ -685,8 +685,7 @@ public class Attack : MonoBehaviour
 
 			playerTransform.forward = target;
 			
-			Vector3 rtr = playerTransform.rotation.eulerAngles;
-			moveCamera.lookAtPoint.rotation = Quaternion.Euler(moveCamera.lookAtPoint.rotation.eulerAngles.x, rtr.y , 0);
+			moveCamera.lookAtPoint.rotation = Quaternion.Euler(moveCamera.lookAtPoint.rotation.eulerAngles.x, playerTransform.rotation.eulerAngles.y, 0);
 		}
 
 		if(moveCamera.isPC)

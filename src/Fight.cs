@@ -8,11 +8,10 @@ public class Fight : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
+		NORMAL_ANIMATION_NAME = "idle1";
 		// A random 3-5 s first delay staggers the fighters' checks. After that the check repeats
 		// every 2 s.
-		float a = Random.Range(3f, 5f);
-		NORMAL_ANIMATION_NAME = "idle1";
-		InvokeRepeating("checkIfDead", a, 2);
+		InvokeRepeating("checkIfDead", Random.Range(3f, 5f), 2);
 	}
 	
 	void checkIfDead()

@@ -72,8 +72,7 @@ public class HumanScript : MonoBehaviour
 		IEnumerator startAnimationWithDelay ()
 		{
 		animation["attack_axe"].speed = 0.978f;
-		var randomTime = Random.Range(0.25f,2.5f);
-		yield return new WaitForSeconds(randomTime);
+		yield return new WaitForSeconds(Random.Range(0.25f,2.5f));
 		animation.Play();
 		
 		if(PointController.GetInstance().SoundOn)

@@ -50,8 +50,6 @@ public class MainMenu : MonoBehaviour
     void Start()
     {
 
-        var mainText_TweenAlpha = mainText.GetComponent<TweenAlpha>();
-
         if (FREE_VERSION)
             PlayerPrefs.SetString("FREE_VERSION", "TRUE");
         else

@@ -178,8 +178,7 @@ public class MoveCamera3rdPerson : MonoBehaviour {
 				if(Mathf.Abs(rotationX - startRotationX) < 15){
 					conditionRotationSpeed = Mathf.Abs(15 / (rotationX - startRotationX));
 				}
-				float angle = Mathf.LerpAngle(rotationX, startRotationX, Time.deltaTime * comebackDamping * conditionRotationSpeed);
-				rotationX = angle;
+				rotationX = Mathf.LerpAngle(rotationX, startRotationX, Time.deltaTime * comebackDamping * conditionRotationSpeed);
 				lookAtPoint.rotation = Quaternion.Euler(startRotationY, rotationX, 0);
 			}
 		}
@@ -189,9 +188,7 @@ public class MoveCamera3rdPerson : MonoBehaviour {
 				float conditionRotationSpeed = 1f;
 				// Pitch always returns at a fifth of the base damping and never uses
 				// followDamping.
-				float angle = Mathf.LerpAngle(rotationY, startRotationY, Time.deltaTime * damping * 0.2f * conditionRotationSpeed);
-
-				rotationY = angle;
+				rotationY = Mathf.LerpAngle(rotationY, startRotationY, Time.deltaTime * damping * 0.2f * conditionRotationSpeed);
 				lookAtPoint.rotation = Quaternion.Euler(rotationY, rotationX, 0);
 			}
 		}
