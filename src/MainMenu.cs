@@ -175,19 +175,19 @@ public class MainMenu : MonoBehaviour
     void OnRatePopUpClose(CEvent e)
     {
         (e.dispatcher as AndroidRateUsPopUp).removeEventListener("complete", OnRatePopUpClose);
-        string selectedIndex = e.data.ToString();
+        string answer = e.data.ToString();
 
 
         // Rating and declining both stop the prompt for good; only "REMIND" schedules it again.
-        if (selectedIndex == "RATED")
+        if (answer == "RATED")
         {
             PlayerPrefs.SetString("RATE_US", "NO");
         }
-        else if (selectedIndex == "REMIND")
+        else if (answer == "REMIND")
         {
             PlayerPrefs.SetString("RATE_US", "LATER");
         }
-        else if (selectedIndex == "DECLINED")
+        else if (answer == "DECLINED")
         {
             PlayerPrefs.SetString("RATE_US", "NO");
         }
@@ -242,13 +242,13 @@ public class MainMenu : MonoBehaviour
 
         NGUITools.SetActive(EveryplayButton, false);
 
-        var tmpTexture = background.gameObject.AddComponent<TweenColor>();
-        tmpTexture.ResetToBeginning();
-        tmpTexture.from = Color.white;
+        var backgroundTween = background.gameObject.AddComponent<TweenColor>();
+        backgroundTween.ResetToBeginning();
+        backgroundTween.from = Color.white;
         // A new TweenColor is added on every call, so repeated calls stack tweens on the
         // background.
-        tmpTexture.to = Color.black;
-        tmpTexture.Play();
+        backgroundTween.to = Color.black;
+        backgroundTween.Play();
 
         var mainText_TweenAlpha = mainText.GetComponent<TweenAlpha>();
         mainText_TweenAlpha.eventReceiver = this.gameObject;

@@ -58,11 +58,11 @@ public class RandomMove : MonoBehaviour
     public void reduceDistance() {
         // makeNoise rotates through this cached transform.
         noiseTextureTransform = noiseTexture.transform;
-        int xd = 3;
+        int followDistanceStep = 3;
         // After five pages the follow distance shrinks by 1 per page instead of 3.
         if (page_count>5)
-            xd = 1;
-        followDistance = followDistance - xd;
+            followDistanceStep = 1;
+        followDistance = followDistance - followDistanceStep;
         // The first page overrides the subtraction above: the follow distance drops from 2000 to
         // 25, and "boom" switches the scene to black fog.
         if (page_count==0) {
@@ -192,28 +192,27 @@ public class RandomMove : MonoBehaviour
             CheckDistance();
             if (page_count > 0) {
                 // Picks a random side, -1 or +1.
-                int v = -1;
-                int n = Random.Range(0,2);
-                if (n ==1)
-                    v = 1;
-                Vector3 vv = playerTransform.right;
+                int side = -1;
+                if (Random.Range(0,2) ==1)
+                    side = 1;
+                Vector3 direction = playerTransform.right;
                 // Places the enemy to the left or right of the player. From the third page on
                 // there is a 1 in 3 chance it lands straight ahead instead.
-                newPos = playerTransform.position +  vv * teleportDistance * v;
+                newPos = playerTransform.position +  direction * teleportDistance * side;
                 if (Random.Range(0,3) == 2 && page_count > 2) {
-                    vv = playerTransform.forward;
-                    newPos = playerTransform.position +  vv * teleportDistance;
+                    direction = playerTransform.forward;
+                    newPos = playerTransform.position +  direction * teleportDistance;
                 }
                 // Pins the enemy to the ground plane.
                 newPos.y = 0.0f;
                 enemyTransform.position = newPos;
-                int n2 = -1;
+                int offsetSide = -1;
                 if (Random.Range(0,2) == 1) {
-                    n2=1;
+                    offsetSide=1;
                 }
                 // Adds an extra 15-unit sideways offset along the enemy's own x axis, which keeps
                 // its rotation from the last frame.
-                enemyTransform.Translate(15 * n2,0,0, Space.Self);
+                enemyTransform.Translate(15 * offsetSide,0,0, Space.Self);
 
                  // Re-arms the one-shot "bam" for this new appearance.
                  bamPlayed = false;
@@ -306,11 +305,11 @@ public class RandomMove : MonoBehaviour
         if (health > 0) {
             // alpha = 1 - 1.5 * health/100, clamped at 0. Health 40 gives 0.4; at about 66.7 and
             // above it is 0.
-            float n = health/100f;
-            float ff = 1 - (n*1.5f);
-            if (ff<0)
-                ff = 0;
-            noiseTexture.alpha = ff;
+            float healthFraction = health/100f;
+            float noiseAlpha = 1 - (healthFraction*1.5f);
+            if (noiseAlpha<0)
+                noiseAlpha = 0;
+            noiseTexture.alpha = noiseAlpha;
         }
         if (health > 95) {
             noiseTexture.alpha = 0;
@@ -328,18 +327,18 @@ public class RandomMove : MonoBehaviour
             health = 97;
         // The previous state is kept to detect the move from off screen to on screen, which plays
         // "bam" once per teleport.
-        bool oldBool = isOffScreen;
+        bool wasOffScreen = isOffScreen;
 
         CheckIfOffScreen();
-        if (oldBool && !isOffScreen && !bamPlayed) {
+        if (wasOffScreen && !isOffScreen && !bamPlayed) {
             slenderController.playSound("bam");
             bamPlayed = true;
         }
-        float d = Vector3.Distance(playerTransform.position, enemyTransform.position);
+        float distance = Vector3.Distance(playerTransform.position, enemyTransform.position);
         CheckIfVisible();
 
         // && binds tighter: this reads (off screen and within 15) or visible.
-        if (isOffScreen && d < 15 || isVisible) {
+        if (isOffScreen && distance < 15 || isVisible) {
             slenderController.playSound("coming");
             DeductHealth();
         }
