@@ -433,10 +433,10 @@ public class GoatCustomization : MonoBehaviour
 				gold -= LIFE_RAM_THRESHOLDS[life];
 				// Money is saved before the level; quitting between the two writes loses the gold
 				// without the level.
-				UnityEngine.PlayerPrefs.SetInt("MONEY", gold);
+				PlayerPrefs.SetInt("MONEY", gold);
 				life++;
 				updateStats();
-				UnityEngine.PlayerPrefs.SetInt("GOAT_LIFE", life);
+				PlayerPrefs.SetInt("GOAT_LIFE", life);
 			}else{
 				needMoreGold();
 			}
@@ -456,10 +456,10 @@ public class GoatCustomization : MonoBehaviour
 			if(gold >= SPEED_JUMP_THRESHOLDS[speed])
 			{
 				gold -= SPEED_JUMP_THRESHOLDS[speed];
-				UnityEngine.PlayerPrefs.SetInt("MONEY", gold);
+				PlayerPrefs.SetInt("MONEY", gold);
 				speed++;
 				updateStats();
-				UnityEngine.PlayerPrefs.SetInt("GOAT_SPEED", speed);
+				PlayerPrefs.SetInt("GOAT_SPEED", speed);
 			}else{
 				needMoreGold();
 			}
@@ -477,14 +477,14 @@ public class GoatCustomization : MonoBehaviour
 			if(gold >= LIFE_RAM_THRESHOLDS[ramPower])
 			{
 				gold -= LIFE_RAM_THRESHOLDS[ramPower];
-				UnityEngine.PlayerPrefs.SetInt("MONEY", gold);
+				PlayerPrefs.SetInt("MONEY", gold);
 				ramPower++;
 				if(ramPower>7)
 				{
 					ramPower = 7;
 				}
 				updateStats();
-				UnityEngine.PlayerPrefs.SetInt("GOAT_RAM", ramPower);
+				PlayerPrefs.SetInt("GOAT_RAM", ramPower);
 			}else{
 				needMoreGold();
 			}
@@ -502,14 +502,14 @@ public class GoatCustomization : MonoBehaviour
 			if(gold >= SPEED_JUMP_THRESHOLDS[jump])
 			{
 				gold -= SPEED_JUMP_THRESHOLDS[jump];
-				UnityEngine.PlayerPrefs.SetInt("MONEY", gold);
+				PlayerPrefs.SetInt("MONEY", gold);
 				jump++;
 				if(jump>7)
 				{
 					jump = 7;
 				}
 				updateStats();
-				UnityEngine.PlayerPrefs.SetInt("GOAT_JUMP", jump);
+				PlayerPrefs.SetInt("GOAT_JUMP", jump);
 			}else{
 				needMoreGold();
 			}
@@ -527,14 +527,14 @@ public class GoatCustomization : MonoBehaviour
 			if(gold >= GRAVITYGUN_THRESHOLDS[gravityGun])
 			{
 				gold -= GRAVITYGUN_THRESHOLDS[gravityGun];
-				UnityEngine.PlayerPrefs.SetInt("MONEY", gold);
+				PlayerPrefs.SetInt("MONEY", gold);
 				gravityGun++;
 				if(gravityGun>7)
 				{
 					gravityGun = 7;
 				}
 				updateStats();
-				UnityEngine.PlayerPrefs.SetInt("GOAT_GUN", gravityGun);
+				PlayerPrefs.SetInt("GOAT_GUN", gravityGun);
 			}else{
 				needMoreGold();
 			}
@@ -665,14 +665,14 @@ public class GoatCustomization : MonoBehaviour
 	public void updateResources()
 	{
 		print("GoatCustomization. updateResources");
-		if (UnityEngine.PlayerPrefs.HasKey("MONEY"))
+		if (PlayerPrefs.HasKey("MONEY"))
 		{
-			gold = UnityEngine.PlayerPrefs.GetInt("MONEY");
+			gold = PlayerPrefs.GetInt("MONEY");
 		}
 
-		if (UnityEngine.PlayerPrefs.HasKey("GEMS"))
+		if (PlayerPrefs.HasKey("GEMS"))
 		{
-			gems = UnityEngine.PlayerPrefs.GetInt("GEMS");
+			gems = PlayerPrefs.GetInt("GEMS");
 
 		}
 
