@@ -192,20 +192,21 @@ public static class Program {
 		Console.WriteLine("scene " + Application.loadedLevelName);
 		List<string> buttons = new List<string>();
 		foreach (GameObject go in EngineHost.SceneObjects) {
+			bool seen = Visible(go);
 			UILabel l = go.GetComponent<UILabel>();
-			if (l != null && l.text != "" && Visible(go))
+			if (l != null && l.text != "" && seen)
 				Console.WriteLine("  label " + go.name + ": " + l.text);
 			UITexture tex = go.GetComponent<UITexture>();
-			if (tex != null && tex.mainTexture != null && Visible(go))
+			if (tex != null && tex.mainTexture != null && seen)
 				Console.WriteLine("  texture " + go.name + ": " + tex.mainTexture.name + (tex.alpha < 1 ? ", alpha " + Number(tex.alpha) : ""));
 			UISprite sprite = go.GetComponent<UISprite>();
-			if (sprite != null && sprite.fillAmount < 1 && Visible(go))
+			if (sprite != null && sprite.fillAmount < 1 && seen)
 				Console.WriteLine("  fill " + go.name + ": " + Number(sprite.fillAmount));
-			if (sprite != null && go.name.EndsWith("Off") && Visible(go))
+			if (sprite != null && go.name.EndsWith("Off") && seen)
 				Console.WriteLine("  shown off: " + go.transform.parent.name);
-			if (go.GetComponent<HatInfo>() != null && go.renderer.enabled && Visible(go))
+			if (go.GetComponent<HatInfo>() != null && go.renderer.enabled && seen)
 				Console.WriteLine("  hat " + go.name + " on " + go.transform.parent.name);
-			if (go.name.StartsWith("Stat") && Visible(go))
+			if (go.name.StartsWith("Stat") && seen)
 				Console.WriteLine("  " + go.name + ": " + Lit(go.transform) + " of 7 lit");
 			if (go.GetComponent<TapTarget>() != null && Tappable(go) && !buttons.Contains(go.name))
 				buttons.Add(go.name);
